@@ -142,11 +142,9 @@ public class EffectColtrol : MonoBehaviour
         GameObject _sing = null;
         float numberAdd = 15f;
 
-        // Templates are looked up in effectSongTemp, which this method also appends to, so
-        // repeated calls return more matches each time.
-        List<EffectSongInGame> _targetItem = effectSongTemp.Where(item => item.type == _type).ToList();
+        List<EffectSongInGame> _targetItem = effectSongList.Where(item => item.type == _type).ToList();
 
-        // Stamps a five-second expiry on every matching entry, earlier copies included.
+        // Stamps a five-second expiry on the matching templates, which their copies take.
         _targetItem.ForEach(item => item.time = Time.realtimeSinceStartup + 5f);
 
         _targetItem.ForEach(item => _sing = item.effect);
@@ -262,6 +260,10 @@ public class EffectColtrol : MonoBehaviour
 
     public void FixedUpdate()
     {
+        // A copy whose five seconds are over is destroyed and dropped.
+        effectSingGoodBadRemove = effectSongTemp.Where(item => item.time <= Time.realtimeSinceStartup).ToList();
+        effectSingGoodBadRemove.ForEach(item => Destroy(item.effect));
+        effectSingGoodBadRemove.ForEach(item => effectSongTemp.Remove(item));
     }
 
     public void ClickGO(string _sstring)

@@ -178,6 +178,7 @@ public class HeroesData : MonoBehaviour {
         if (instance == null)
         {
             instance = this;
+            HerosLevel();
         }
         else if (instance != this)
         {

@@ -20,6 +20,8 @@ public class MissionList
 
     public MissionList(string ID, int UnlockLv, string Objective, int Weight, int Reward, string Element, string Action, int Great, int Good, int Bad, float Time, int CountShowDown)
     {
+        this.ID = ID; this.UnlockLv = UnlockLv; this.Objective = Objective; this.Weight = Weight; this.Reward = Reward; this.Element = Element;
+        this.Action = Action; this.Great = Great; this.Good = Good; this.Bad = Bad; this.Time = Time; this.CountShowDown = CountShowDown;
         this.isShow = false;
     }
 }
@@ -59,5 +61,6 @@ public class MissionData : MonoBehaviour
 
     public void SetUpDataPath()
     {
+        missionPath = System.IO.Path.Combine(Application.persistentDataPath, playerDataMission);
     }
 }
