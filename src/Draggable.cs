@@ -106,9 +106,9 @@ public class Draggable : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDra
 				string temp = null;
 				temp = _id;
 
-				// Stage to stage: this icon takes the target slot's hero, then the target takes
-				// this hero, so the two trade places.
-				gameObject.GetComponent<IconCharacterControl>().InitHeroesOnStage(placeholder.transform.parent.GetComponent<DropZone>().id);
+				// Stage to stage: this slot takes the target slot's hero, then the target takes
+				// this hero, so the two trade places (each with its own slot index).
+				parentToOldIconReturn.GetComponent<DropZone>().InitOnstage(placeholder.transform.parent.GetComponent<DropZone>().id);
 
 				placeholder.transform.parent.GetComponent<DropZone>().InitOnstage(temp);
 
