@@ -87,6 +87,8 @@ public class PlayerData : MonoBehaviour
 
     public void LoadGameData()
     {
+        // StartHeroesData below always saves, so whether a save was there is taken first.
+        bool _hadSave = CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.HasKey("GameData");
         if (CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.HasKey("GameData"))
         {
             // FromJsonOverwrite leaves any field missing from the JSON at its current value. The
@@ -106,7 +108,7 @@ public class PlayerData : MonoBehaviour
         {
 
         }
-        else if (CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.HasKey("GameData") == false)
+        else if (_hadSave == false)
         {
             GoogleAnalyticsV4.instance.LogEvent("Warning", "DeletAllData", "ShowUI", 1);
 
