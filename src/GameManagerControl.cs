@@ -2827,6 +2827,7 @@ public class GameManagerControl : MonoBehaviour
         {
             setingSoundVolum = PlayerPrefs.GetFloat("SoundGamePlay");
             soundGamePlaySlider.value = setingSoundVolum;
+            gameAudio.volume = soundGamePlaySlider.value / 10;
         }
         else
         {
