@@ -189,6 +189,9 @@ public static class Scenes
             tut.tutorialButtons.Add(b);
         }
         Txt("tapPrompt", tutPanel, false).text = "Tap!";
+        var tutOpen = Add<Button>("openTutorialGame", menu).onClick;
+        tutOpen.AddListener(gm.OpenTutorialGame);
+        tutOpen.AddListener(tut.TutorialStart1);
 
         // the stage
         var st = Go("Stage").transform;

@@ -61,8 +61,9 @@ public class NoteControlTutorial : MonoBehaviour
     public void Update()
     {
         // This runs before the pause return, so the note freezes on the first frame after its size
-        // drops to 1.1 or below, inside the great window.
-        if(slider_control <= 1.1f && TutorialGame.instance.pauseGame == false)
+        // drops to 1.1 or below, inside the great window. A tapped note, kept until its destroy at
+        // the frame's end, pauses nothing.
+        if(slider_control <= 1.1f && TutorialGame.instance.pauseGame == false && isClick == false)
         {
             TutorialGame.instance.PauseTutorial();
         }

@@ -59,12 +59,8 @@ public class TutorialGame : MonoBehaviour
 
     public void PauseTutorial()
     {
-        // A tapped note still updates once before its destroy; only a note not yet tapped pauses.
-        if (tutorialButtons.Exists(item => item.noteList.Exists(note => note != null && !note.isClick)))
-        {
-            pauseGame = true;
-            tapPrompt.SetActive(true);
-        }
+        pauseGame = true;
+        tapPrompt.SetActive(true);
     }
 
     public void UnPauseTutorual()

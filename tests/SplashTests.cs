@@ -11,7 +11,7 @@ public class SplashTests : GameTest
         Host = new Play.Host();
         Host.Start();
         Assert.False(Active("logoGame"));
-        Assert.Null(GameManagerControl.instance);
+        Assert.True(GameManagerControl.instance == null);
         Run("wait 1");
         Assert.True(Active("logoCompany"));
         Run("wait 2");
