@@ -30,7 +30,7 @@ public class LoadFromWeb : MonoBehaviour
 
     private string mykeycode;
     private int countCheckTimeFalse = 0;
-    public string mainUrl = "http://127.0.0.1/themasksingertinystage/tinystage.php?";
+    public string mainUrl = "http://127.0.0.1/";
     private string data = string.Empty;
     private string dataForAdmin = string.Empty;
     private string loginEmail = string.Empty;

@@ -25,10 +25,12 @@ public abstract class GameTest : IDisposable
         Console.SetOut(Out);
     }
 
-    // Starts the program anew on the same PlayerPrefs file; the splash loads the game scene.
-    protected void Launch(bool pastTutorial = true)
+    // Starts the program anew on the same PlayerPrefs file; the splash loads the game scene. The
+    // "Tutorial" key, preset by default, keeps the lost-data warning away; a new player still gets
+    // the tutorial.
+    protected void Launch(bool tutorialKey = true)
     {
-        if (pastTutorial)
+        if (tutorialKey)
         {
             PlayerPrefs.SetString("Tutorial", "Done");
         }

@@ -24,7 +24,7 @@ public class SaveTests : GameTest, IDisposable
         return port;
     }
 
-    static string Url(int port) => "http://127.0.0.1:" + port + "/tinystage.php?";
+    static string Url(int port) => "http://127.0.0.1:" + port + "/";
 
     // The stand-in server as a child process on a free loopback port, its data file in Dir.
     string StartServer()
@@ -40,9 +40,9 @@ public class SaveTests : GameTest, IDisposable
     }
 
     // A restart of the program, pointed at the save server.
-    void Launch(string url, bool pastTutorial = true)
+    void Launch(string url, bool tutorialKey = true)
     {
-        Launch(pastTutorial);
+        Launch(tutorialKey);
         Obj("LoadFromWeb").GetComponent<LoadFromWeb>().mainUrl = url;
     }
 
@@ -195,13 +195,13 @@ public class SaveTests : GameTest, IDisposable
         Assert.False(Active("lossData"));
         Run("call GameManagerControl SetGoldPlayer 5000", "set delaySlider 6");
         PlayerPrefs.DeleteKey("Tutorial");
-        Launch(pastTutorial: false);
+        Launch(tutorialKey: false);
         Assert.False(Active("lossData"));
         Assert.Equal(5000, (int)Game.d_Gold);
         // PlayerPrefs cleared: neither a save nor the tutorial key, so the warning shows.
         Engine.Reset();
         File.Delete(Path.Combine(Dir, "PlayerPrefs.json"));
-        Launch(pastTutorial: false);
+        Launch(tutorialKey: false);
         Assert.True(Active("lossData"));
         Assert.Equal(0, (int)Game.d_Gold);
         Assert.Equal(6, Heroes.Length);

@@ -27,7 +27,7 @@ public class TutorialTests : GameTest
     [Fact]
     public void NewPlayerGetsSixHeroesThenTheTutorialThenTheMenu()
     {
-        Launch(pastTutorial: false);
+        Launch(tutorialKey: false);
         Assert.Equal(6, PlayerData.instance.ownHeroesList.Select(h => h.ID).Distinct().Count());
         Assert.True(Active("tutorialPanel"));
         Assert.False(Tut.pauseGame);
@@ -56,7 +56,7 @@ public class TutorialTests : GameTest
         Assert.True(Active("mainMenuPanel") && Active("posterD1"));
         Assert.False(Active("posterD2"));
 
-        Launch(pastTutorial: false);
+        Launch(tutorialKey: false);
         Assert.False(Active("tutorialPanel"));
         Assert.True(Active("mainMenuPanel") && Active("posterD1"));
         Assert.Null(Note);
