@@ -24,8 +24,6 @@ public class SongDataManager : MonoBehaviour {
         }
         else if (instance != this)
         {
-            // The kept instance takes the posters of the scene just loaded.
-            instance.posters = posters;
             Destroy(gameObject);
         }
 
