@@ -1,6 +1,5 @@
 // Stand-in for MiniJSON: JSON text to Dictionary<string, object>, List<object>, string, long, double,
 // bool or null, parsed by Newtonsoft.Json.
-using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 

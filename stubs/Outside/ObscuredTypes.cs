@@ -34,11 +34,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
         public static implicit operator ObscuredInt(int value) { return new ObscuredInt(value); }
         public static implicit operator int(ObscuredInt value) { return value.Value; }
-        public static ObscuredInt operator ++(ObscuredInt a) { return new ObscuredInt(a.Value + 1); }
-        public static ObscuredInt operator --(ObscuredInt a) { return new ObscuredInt(a.Value - 1); }
 
-        public override bool Equals(object obj) { return obj is ObscuredInt o ? Value == o.Value : obj is int i && Value == i; }
-        public override int GetHashCode() { return Value.GetHashCode(); }
         public override string ToString() { return Value.ToString(); }
         public string ToString(string format) { return Value.ToString(format); }
     }
@@ -65,11 +61,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
         public static implicit operator ObscuredFloat(float value) { return new ObscuredFloat(value); }
         public static implicit operator float(ObscuredFloat value) { return value.Value; }
-        public static ObscuredFloat operator ++(ObscuredFloat a) { return new ObscuredFloat(a.Value + 1); }
-        public static ObscuredFloat operator --(ObscuredFloat a) { return new ObscuredFloat(a.Value - 1); }
 
-        public override bool Equals(object obj) { return obj is ObscuredFloat o ? Value.Equals(o.Value) : obj is float f && Value.Equals(f); }
-        public override int GetHashCode() { return Value.GetHashCode(); }
         public override string ToString() { return Value.ToString(); }
         public string ToString(string format) { return Value.ToString(format); }
     }

@@ -2,7 +2,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using UnityEngine.Events;
@@ -14,36 +13,23 @@ namespace UnityEngine
         static readonly Dictionary<Type, FieldInfo[]> fieldCache = new Dictionary<Type, FieldInfo[]>();
         static readonly Type[] stops = { typeof(Object), typeof(Component), typeof(Behaviour), typeof(MonoBehaviour), typeof(Transform), typeof(object), typeof(ValueType) };
 
-        internal static Object Instantiate(Object original, Transform parent, bool worldSpace, Vector3? pos, Quaternion? rot)
+        internal static Object Instantiate(Object original, Vector3 pos, Quaternion rot)
         {
             if (original is null || original.destroyed) throw new ArgumentException("The Object you want to instantiate is null.");
-            var src = original as GameObject ?? (original as Component)?.gameObject;
-            if (src is null)
-            {
-                var copy = (Object)Activator.CreateInstance(original.GetType(), true);
-                CopyFields(original, copy, new Dictionary<object, object>(ReferenceEqualityComparer.Instance), original.GetType());
-                copy.name = original.name + "(Clone)";
-                return copy;
-            }
+            var src = original as GameObject ?? ((Component)original).gameObject;
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             var pairs = new List<(Component, Component)>();
             var root = CopyTree(src, null, map, pairs);
             root.name = src.name + "(Clone)";
             foreach (var (a, b) in pairs) CopyFields(a, b, map, a.GetType());
-            var t = root.tr;
-            if (parent is null) { t.lp = pos ?? src.tr.position; t.lr = rot ?? src.tr.rotation; }
-            else
-            {
-                t.SetParent(parent, worldSpace);
-                if (pos.HasValue) { t.position = pos.Value; t.rotation = rot.Value; }
-            }
+            root.tr.lp = pos; root.tr.lr = rot;
             Engine.Refresh(root);
             return map[original] as Object;
         }
 
         static GameObject CopyTree(GameObject s, Transform parent, Dictionary<object, object> map, List<(Component, Component)> pairs)
         {
-            var d = new GameObject(s.name, s.tr is RectTransform) { tag = s.tag, layer = s.layer, self = s.self };
+            var d = new GameObject(s.name, s.tr is RectTransform) { tag = s.tag, self = s.self };
             map[s] = d; map[s.tr] = d.tr;
             d.tr.lp = s.tr.lp; d.tr.lr = s.tr.lr; d.tr.ls = s.tr.ls;
             if (parent is object) { d.tr.parentTr = parent; parent.kids.Add(d.tr); }

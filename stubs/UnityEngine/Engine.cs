@@ -21,7 +21,7 @@ namespace UnityEngine
         static int? pendingLoad;
         static bool building;
         internal static long frame;
-        internal static double now, levelLoaded;
+        internal static double now;
 
         public static bool QuitRequested { get; internal set; }
 
@@ -30,7 +30,7 @@ namespace UnityEngine
             foreach (var g in all) { g.destroyed = true; foreach (var c in g.comps) c.destroyed = true; }
             all.Clear(); behaviours.Clear(); routines.Clear(); invokes.Clear(); playing.Clear(); destroys.Clear(); scenes.Clear();
             keysNext.Clear(); keysNow.Clear();
-            pendingLoad = null; building = false; frame = 0; now = levelLoaded = 0; QuitRequested = false;
+            pendingLoad = null; building = false; frame = 0; now = 0; QuitRequested = false;
             Random.InitState(Random.DefaultSeed);
             Time.timeScale = 1f;
             PlayerPrefs.Drop();
@@ -48,7 +48,6 @@ namespace UnityEngine
             routines.RemoveAll(r => r.done);
             building = true;
             try { build(); } finally { building = false; }
-            levelLoaded = now;
             foreach (var g in all.ToList()) SyncObject(g);
             DueDestroys(); // what Awake destroyed goes before any Start, as at the end of the engine's loading frame
         }
@@ -63,7 +62,7 @@ namespace UnityEngine
                 if (!b.started && b.onEnabled && !b.destroyed)
                 {
                     b.started = true;
-                    if (Call(b, b.lc.start) is IEnumerator e) StartRoutine(b, e, null);
+                    if (Call(b, b.lc.start) is IEnumerator e) StartRoutine(b, e);
                 }
             Phase(l => l.fixedUpdate);
             Phase(l => l.update);
@@ -72,7 +71,7 @@ namespace UnityEngine
             foreach (var inv in invokes.Where(i => i.regFrame < frame && i.due <= now + 1e-6).OrderBy(i => i.due).ToList())
             {
                 if (!invokes.Contains(inv)) continue;
-                if (inv.repeat > 0) inv.due += inv.repeat; else invokes.Remove(inv);
+                invokes.Remove(inv);
                 var m = MethodsNamed(inv.owner.GetType(), inv.name).FirstOrDefault(x => x.GetParameters().Length == 0);
                 if (m is null) Debug.LogError("Trying to Invoke method: " + inv.owner.GetType().Name + "." + inv.name + " couldn't be called.");
                 else Call(inv.owner, m);
@@ -186,12 +185,12 @@ namespace UnityEngine
         }
 
         // coroutines and invokes
-        internal sealed class Invocation { internal MonoBehaviour owner; internal string name; internal double due, repeat; internal long regFrame; }
+        internal sealed class Invocation { internal MonoBehaviour owner; internal string name; internal double due; internal long regFrame; }
 
-        internal static void AddInvoke(MonoBehaviour b, string name, float time, float repeat) =>
-            invokes.Add(new Invocation { owner = b, name = name, due = now + time, repeat = repeat, regFrame = frame });
+        internal static void AddInvoke(MonoBehaviour b, string name, float time) =>
+            invokes.Add(new Invocation { owner = b, name = name, due = now + time, regFrame = frame });
 
-        internal static Coroutine StartRoutine(MonoBehaviour b, IEnumerator e, string method)
+        internal static Coroutine StartRoutine(MonoBehaviour b, IEnumerator e)
         {
             if (e is null) return null;
             if (!b.go.activeInHierarchy)
@@ -199,7 +198,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + b.name + "' is inactive!");
                 return null;
             }
-            var r = new Coroutine { owner = b, method = method };
+            var r = new Coroutine { owner = b };
             r.stack.Push(e);
             routines.Add(r);
             Step(r);
@@ -212,13 +211,7 @@ namespace UnityEngine
         {
             if (r.owner.destroyed) { r.done = true; return false; }
             if (r.afterFrame >= frame || now + 1e-6 < r.until) return false;
-            switch (r.waitOn)
-            {
-                case WWW w: return w.isDone;
-                case Coroutine c: return c.done;
-                case Func<bool> f: try { return f(); } catch (Exception e) { Debug.LogException(e); r.done = true; return false; }
-                default: return true;
-            }
+            return r.waitOn is null || r.waitOn.isDone;
         }
 
         static void Step(Coroutine r)
@@ -241,10 +234,7 @@ namespace UnityEngine
                 {
                     case IEnumerator nested: r.stack.Push(nested); continue;
                     case WaitForSeconds w: r.until = now + w.seconds; break;
-                    case WaitUntil u: r.waitOn = u.cond; break;
-                    case WaitWhile u: r.waitOn = u.cond; break;
                     case WWW w: r.waitOn = w; break;
-                    case Coroutine c: r.waitOn = c; break;
                 }
                 return;
             }
@@ -296,35 +286,21 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime => Engine.FrameTime;
-        public static float fixedDeltaTime => Engine.FrameTime;
-        public static float unscaledDeltaTime => Engine.FrameTime;
         public static float time => (float)Engine.now;
-        public static float unscaledTime => (float)Engine.now;
         public static float realtimeSinceStartup => (float)Engine.now;
-        public static float timeSinceLevelLoad => (float)(Engine.now - Engine.levelLoaded);
-        public static int frameCount => (int)Engine.frame;
         public static float timeScale { get; set; } = 1f;
     }
 
-    public enum KeyCode
-    {
-        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        Delete = 127, UpArrow = 273, DownArrow, RightArrow, LeftArrow, Menu = 319, Mouse0 = 323, Mouse1, Mouse2
-    }
+    public enum KeyCode { Escape = 27 }
 
     public static class Input
     {
         public static bool GetKeyDown(KeyCode key) => Engine.keysNow.Contains(key);
-        public static bool GetKey(KeyCode key) => Engine.keysNow.Contains(key);
         public static int touchCount => 0;
-        public static Vector3 mousePosition => Vector3.zero;
-        public static bool GetMouseButtonDown(int button) => false;
     }
 
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17 }
-    public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
+    public enum RuntimePlatform { Android = 11 }
+    public enum LogType { Error = 0, Warning = 2, Log = 3, Exception = 4 }
 
     public static class Application
     {
@@ -334,8 +310,6 @@ namespace UnityEngine
         internal static void RaiseLog(string condition, string stack, LogType type) => logMessageReceived?.Invoke(condition, stack, type);
 
         public static RuntimePlatform platform => RuntimePlatform.Android;
-        public static bool isMobilePlatform => true;
-        public static bool isEditor => false;
         public static void Quit() => Engine.QuitRequested = true;
         public static void OpenURL(string url) => Console.WriteLine("OpenURL: " + url);
         public static void LoadLevel(int index) => Engine.RequestLoad(index);
@@ -361,11 +335,8 @@ namespace UnityEngine
             Application.RaiseLog(s, stack, type);
         }
         public static void Log(object message) => Write(message, LogType.Log);
-        public static void Log(object message, Object context) => Write(message, LogType.Log);
-        public static void LogFormat(string format, params object[] args) => Write(string.Format(format, args), LogType.Log);
         public static void LogWarning(object message) => Write(message, LogType.Warning);
         public static void LogError(object message) => Write(message, LogType.Error);
-        public static void LogError(object message, Object context) => Write(message, LogType.Error);
         public static void LogException(Exception e)
         {
             var at = e.StackTrace?.Split('\n').FirstOrDefault()?.Trim();

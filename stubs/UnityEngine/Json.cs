@@ -18,24 +18,23 @@ namespace UnityEngine
         static readonly Type[] stops = { typeof(MonoBehaviour), typeof(Behaviour), typeof(Component), typeof(Object), typeof(object), typeof(ValueType) };
         const int MaxDepth = 10;
 
-        public static string ToJson(object obj) => ToJson(obj, false);
-        public static string ToJson(object obj, bool prettyPrint)
+        public static string ToJson(object obj)
         {
             if (obj is null) return "";
             var sw = new StringWriter(CultureInfo.InvariantCulture);
-            using (var w = new JsonTextWriter(sw) { Formatting = prettyPrint ? Formatting.Indented : Formatting.None, Indentation = 4 })
+            using (var w = new JsonTextWriter(sw))
                 Write(obj, obj.GetType(), 0).WriteTo(w);
             return sw.ToString();
         }
 
-        public static T FromJson<T>(string json) => (T)FromJson(json, typeof(T));
-        public static object FromJson(string json, Type type)
+        public static T FromJson<T>(string json)
         {
+            var type = typeof(T);
             if (typeof(Object).IsAssignableFrom(type)) throw new ArgumentException("Cannot deserialize JSON to new instances of type '" + type.Name + ".'");
-            if (string.IsNullOrEmpty(json)) return type.IsValueType ? Activator.CreateInstance(type) : null;
+            if (string.IsNullOrEmpty(json)) return default;
             var o = New(type, 0);
             Read(Parse(json), o, type, 0);
-            return o;
+            return (T)o;
         }
         public static void FromJsonOverwrite(string json, object objectToOverwrite)
         {

@@ -13,7 +13,6 @@ namespace UnityEngine
         AudioClip m_Clip;
         float m_Volume = 1f;
         bool playing, paused;
-        public float pitch = 1f;
         public bool mute, loop;
         public float time { get; set; }
         public AudioClip clip { get => m_Clip; set { if (ReferenceEquals(m_Clip, value)) return; m_Clip = value; Stop(); } }
@@ -30,12 +29,11 @@ namespace UnityEngine
         public void UnPause() => paused = false;
         public void Stop() { playing = paused = false; time = 0f; Engine.playing.Remove(this); }
         public void PlayOneShot(AudioClip clip) { }
-        public void PlayOneShot(AudioClip clip, float volumeScale) { }
         internal void Advance(float dt)
         {
             if (destroyed || m_Clip == null) { Engine.playing.Remove(this); return; }
             if (paused) return;
-            time += dt * pitch;
+            time += dt;
             if (time < m_Clip.length) return;
             if (loop && m_Clip.length > 0) time %= m_Clip.length;
             else Stop();
@@ -49,26 +47,18 @@ namespace UnityEngine
         public void SetTrigger(string name) { lastTrigger = name; triggerCount++; }
     }
 
-    public class Renderer : Component
-    {
-        public bool enabled = true;
-    }
-
-    public sealed class SpriteRenderer : Renderer
+    public sealed class SpriteRenderer : Component
     {
         public Sprite sprite;
         public Color color = Color.white;
     }
 
-    public sealed class Canvas : Behaviour
-    {
-        public int sortingOrder;
-    }
+    public sealed class Canvas : Behaviour { }
 
     public sealed class CanvasGroup : Behaviour
     {
         [SerializeField] float m_Alpha = 1f;
-        public bool interactable = true, blocksRaycasts = true, ignoreParentGroups;
+        public bool blocksRaycasts = true;
         public float alpha { get => m_Alpha; set => m_Alpha = Mathf.Clamp01(value); }
     }
 }

@@ -42,11 +42,8 @@ namespace UnityEngine
         public static void SetInt(string key, int value) { Remove(key); S.ints[key] = value; Save(); }
         public static void SetFloat(string key, float value) { Remove(key); S.floats[key] = value; Save(); }
         public static void SetString(string key, string value) { Remove(key); S.strings[key] = value ?? ""; Save(); }
-        public static int GetInt(string key) => GetInt(key, 0);
-        public static int GetInt(string key, int defaultValue) => S.ints.TryGetValue(key, out var v) ? v : defaultValue;
-        public static float GetFloat(string key) => GetFloat(key, 0f);
-        public static float GetFloat(string key, float defaultValue) => S.floats.TryGetValue(key, out var v) ? v : defaultValue;
-        public static string GetString(string key) => GetString(key, "");
-        public static string GetString(string key, string defaultValue) => S.strings.TryGetValue(key, out var v) ? v : defaultValue;
+        public static int GetInt(string key) => S.ints.TryGetValue(key, out var v) ? v : 0;
+        public static float GetFloat(string key) => S.floats.TryGetValue(key, out var v) ? v : 0f;
+        public static string GetString(string key) => S.strings.TryGetValue(key, out var v) ? v : "";
     }
 }

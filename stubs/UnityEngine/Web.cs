@@ -11,7 +11,6 @@ namespace UnityEngine
     {
         internal readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
         public void AddField(string fieldName, string value) => fields.Add(new KeyValuePair<string, string>(fieldName, value ?? throw new ArgumentNullException("s")));
-        public void AddField(string fieldName, int i) => AddField(fieldName, i.ToString());
         public byte[] data => new FormUrlEncodedContent(fields).ReadAsByteArrayAsync().Result;
     }
 
@@ -23,10 +22,8 @@ namespace UnityEngine
         byte[] body = new byte[0];
         string err;
 
-        public WWW(string url) { this.url = url; task = Task.Run(() => Fetch(() => http.GetAsync(url))); }
         public WWW(string url, WWWForm form)
         {
-            this.url = url;
             var content = new FormUrlEncodedContent(form.fields);
             task = Task.Run(() => Fetch(() => http.PostAsync(url, content)));
         }
@@ -41,10 +38,8 @@ namespace UnityEngine
             catch (Exception e) { err = e.Message; }
         }
 
-        public string url { get; }
         public bool isDone { get { task.Wait(); return true; } }
         public string error { get { task.Wait(); return err; } }
-        public byte[] bytes { get { task.Wait(); return body; } }
         public string text { get { task.Wait(); return new UTF8Encoding(false).GetString(body).TrimStart('\uFEFF'); } }
         public void Dispose() { }
     }
