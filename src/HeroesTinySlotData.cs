@@ -32,5 +32,7 @@ public class HeroesTinySlotData : MonoBehaviour {
         }
 
         PlayerPrefs.SetString("TeamHeroesTiny", JsonUtility.ToJson(this));
+        // The stage is rebuilt at start from PlayerData's heroes, which the drop has already set.
+        PlayerData.instance.SaveDataGame();
     }
 }

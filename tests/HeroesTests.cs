@@ -116,10 +116,15 @@ public class HeroesTests : GameTest
         Run("drag characterManager3Icon4 heroInTeamOnManage5", "drag characterOnStage5 characterManager1Slot1");
         Assert.Equal($"1X02,{got},1X01,2X01,1X04,2X02", Team());
         Assert.Equal("characterManager3Slot4", Obj("characterManager3Icon4").transform.parent.name);
-        Run("call GameManagerControl OpenMainMenu");
+        // closed on the team screen right after the drops, the new team is there at the next start
+        Run("key Escape");
+        Assert.False(Host.Run("call GameManagerControl ExitGame"));
         Launch();
         Assert.Equal($"1X02,{got},1X01,2X01,1X04,2X02", Team());
         Assert.Equal("stage1X02", Sprite("HeroesSpriteOnUIManage1"));
+        Assert.Equal(got, Obj("heroInTeamOnManage2").GetComponent<DropZone>().id);
+        Assert.True(Obj(BagIcon(got)).GetComponent<IconCharacterControl>().isSelected);
+        Assert.False(Obj("characterManager1Icon3").GetComponent<IconCharacterControl>().isSelected);
     }
 
     [Fact]
