@@ -73,7 +73,7 @@ public class Draggable : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDra
 		// Raycasts must pass through the dragged icon, or the drop zone under the pointer never
 		// gets enter and drop events.
 		GetComponent<CanvasGroup>().blocksRaycasts = false;
-		this.transform.rotation = new Quaternion(0, 0, 0, 0);
+		this.transform.rotation = Quaternion.identity;
 	}
 
 	public void OnDrag(PointerEventData eventData)

@@ -62,7 +62,7 @@ public class DropZone : MonoBehaviour, IDropHandler, IPointerEnterHandler, IPoin
 
 
 
-        this.transform.rotation = new Quaternion(0, 0, 0, 0);
+        this.transform.rotation = Quaternion.identity;
     }
     public void OnPointerExit(PointerEventData eventData)
     {
@@ -80,7 +80,7 @@ public class DropZone : MonoBehaviour, IDropHandler, IPointerEnterHandler, IPoin
 
 
 
-        this.transform.rotation = new Quaternion(0, 0, 0, 0);
+        this.transform.rotation = Quaternion.identity;
     }
 
 
@@ -95,7 +95,7 @@ public class DropZone : MonoBehaviour, IDropHandler, IPointerEnterHandler, IPoin
 
         }
 
-        this.transform.rotation = new Quaternion(0, 0, 0, 0);
+        this.transform.rotation = Quaternion.identity;
     }
 
     public void CheckIcon(Transform _parentReturn)
@@ -144,12 +144,12 @@ public class DropZone : MonoBehaviour, IDropHandler, IPointerEnterHandler, IPoin
         // of up to ±100 × shakeIntensity from the start rotation.
         if (ShakeIntensity > 0)
         {
-            transform.rotation = Quaternion.Lerp(oldTransform, Quaternion.Euler(OriginalRot.x, OriginalRot.y, OriginalRot.z + UnityEngine.Random.Range(-ShakeIntensity, ShakeIntensity) * shakeIntensity), Time.deltaTime * SpeedRoration);
+            transform.rotation = Quaternion.Lerp(oldTransform, Quaternion.Euler(OriginalRot.eulerAngles.x, OriginalRot.eulerAngles.y, OriginalRot.eulerAngles.z + UnityEngine.Random.Range(-ShakeIntensity, ShakeIntensity) * shakeIntensity), Time.deltaTime * SpeedRoration);
         }
         else
         {
-            // Once stopped, rotation is forced back to an all-zero quaternion every step.
-            transform.rotation = new Quaternion(0, 0, 0, 0);
+            // Once stopped, rotation is forced back to the identity every step.
+            transform.rotation = Quaternion.identity;
         }
     }
     public void DoShake()
@@ -170,11 +170,11 @@ public class DropZone : MonoBehaviour, IDropHandler, IPointerEnterHandler, IPoin
     {
         Shaking = false;
         ShakeIntensity = 0;
-        transform.rotation = new Quaternion(0, 0, 0, 0);
+        transform.rotation = Quaternion.identity;
 
         foreach (Transform _items in gameObject.transform)
         {
-            _items.rotation = new Quaternion(0, 0, 0, 0);
+            _items.rotation = Quaternion.identity;
         }
     }
 }

@@ -333,12 +333,13 @@ public class GameManagerControl : MonoBehaviour
 
     public void Update()
     {
-        // During play, Android Back pauses. Elsewhere it opens the exit prompt.
+        // During play, Android Back pauses, unless already paused or counting down to resume, so the
+        // hidden notes stay in objsNote. Elsewhere it opens the exit prompt.
         if (isStartGame)
         {
             if (Application.platform == RuntimePlatform.Android)
             {
-                if (Input.GetKeyDown(KeyCode.Escape))
+                if (Input.GetKeyDown(KeyCode.Escape) && !mainGameStop)
                 {
                     pausePanel.SetActive(true);
                     SetGamePause();

@@ -166,7 +166,7 @@ public class LoadFromWeb : MonoBehaviour
                 }
                 else if (string.IsNullOrEmpty(www.text))
                 {
-                    detailLoad.text = "พบข้อผิดพลาด";
+                    detailSave.text = "พบข้อผิดพลาด";
 
                 }
                 else
@@ -252,6 +252,7 @@ public class LoadFromWeb : MonoBehaviour
 
     public void ExportAllData()
     {
+        data = string.Empty;
 
         for (int a = 0; a < SongDataManager.instance.songList.Count; a++)
         {
@@ -405,7 +406,7 @@ public class LoadFromWeb : MonoBehaviour
                             {
                                 ObscuredPrefs.SetInt(keyValue[0], int.Parse(keyValue[1]));
                             }
-                            else if (int.TryParse(keyValue[1], out value))
+                            else if (keyValue[0] != "playername" && int.TryParse(keyValue[1], out value))
                             {
                                 PlayerPrefs.SetInt(keyValue[0], value);
                             }
@@ -521,6 +522,10 @@ public class LoadFromWeb : MonoBehaviour
 
                 }
             }
+            else
+            {
+                NotificationControl.instance.ShowText(www.error);
+            }
             yield return null;
             CloseWaitBG();
         }
@@ -549,6 +554,7 @@ public class LoadFromWeb : MonoBehaviour
             if (www.error != null)
             {
                 NotificationControl.instance.ShowText(www.error);
+                CloseWaitBG();
                 yield break;
             }
             else
@@ -678,7 +684,7 @@ public class LoadFromWeb : MonoBehaviour
             {
                 TimeOutDate = DateTime.Now.AddSeconds(5 * countCheckTimeFalse);
                 countCheckTimeFalse = 0;
-                NotificationControl.instance.ShowText("โปรดรออีก" + TimeOutDate.Minute.ToString() + " นาที");
+                NotificationControl.instance.ShowText("โปรดรออีก" + Math.Ceiling((TimeOutDate - CurrentDate).TotalMinutes).ToString() + " นาที");
             }
             else
             {

@@ -29,7 +29,7 @@ public class RandomScaleHeroes : MonoBehaviour
         // Width swings between 1+maxX-minX and 1+maxX+minX. With the defaults and minX at 0.05,
         // that is 1.05 to 1.15.
         scale[0] = maxX + minX * Mathf.Sin(Time.time + timeForStart) + 1f;
-        scale[1] = maxY + maxY * Mathf.Sin(Time.time + timeForStart) + 1f;
+        scale[1] = maxY + minY * Mathf.Sin(Time.time + timeForStart) + 1f;
         gameObject.transform.localScale = scale;
     }
 }

@@ -141,13 +141,16 @@ public class PlayTests : GameTest
         Run("wait 0.1");
         Assert.False(Active("countForStart"));
         Assert.True(ring.gameObject.activeSelf && ring.slider_control < size);
-        // the Back key pauses in play
+        // the Back key pauses in play; pressed again while paused, the hidden notes still come back
+        var shown = GameObject.FindGameObjectsWithTag("Note");
+        Assert.NotEmpty(shown);
         Run("key Escape");
         Assert.True(Active("pausePanel") && Game.mainGameStop);
         clip = Game.gameAudio.time;
-        Run("wait 2");
+        Run("wait 2", "key Escape");
         Assert.Equal(clip, Game.gameAudio.time);
         Run("call GameManagerControl SetGameUnPause", "wait 1");
+        Assert.All(shown, n => Assert.True(n.activeSelf));
         while (Front('C') == null) Run("wait 0.02");
         Assert.InRange(Game.gameAudio.time, 1.95f, 1.99f);
     }

@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Text.RegularExpressions;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using Xunit;
@@ -84,6 +85,9 @@ public class SaveTests : GameTest, IDisposable
         Assert.Equal("บันทึกสำเร็จ", Popup);
         Assert.True(Active("mainMenuSaveAndLoad"));
         Assert.False(Active("waitBG"));
+        // Saved again in the same session, the upload holds each record once.
+        Run("call LoadFromWeb ExportAllData", "wait 1");
+        Assert.Single(Regex.Matches(File.ReadAllText(Path.Combine(Dir, "server.json")), "#PlayerData\\$"));
 
         NewPlayer("Fresh.json", url);
         Assert.Equal(0, (int)Game.d_Gold);
@@ -148,6 +152,10 @@ public class SaveTests : GameTest, IDisposable
         Assert.Contains("127.0.0.1:" + port, Popup);
         Assert.Equal("", TextOf("detailSave"));
         Launch(Url(port));
+        // A failed download takes its wait screen away too.
+        Run("call LoadFromWeb ImportAllData", "wait 1");
+        Assert.Contains("127.0.0.1:" + port, Popup);
+        Assert.False(Active("waitBG"));
         Load("a@b.c", "pw");
         Assert.Contains("127.0.0.1:" + port, Popup);
         Assert.Equal(6, Heroes.Length);

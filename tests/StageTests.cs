@@ -161,7 +161,7 @@ public class StageTests : GameTest
             Run("wait 0.2");
             var s = hero.transform.localScale;
             Assert.InRange(s.y, 1f, 1.2f);
-            Assert.Equal((s.x - 1.1f) * 0.1f, (s.y - 1.1f) * rs.minX, 4);
+            Assert.Equal((s.x - 1.1f) * rs.minY, (s.y - 1.1f) * rs.minX, 4);
             seen.Add(s.y);
         }
         Assert.True(seen.Count > 10);
