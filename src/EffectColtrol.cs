@@ -362,19 +362,18 @@ public class EffectColtrol : MonoBehaviour
         // Only moves and timestamps the effect; it is never activated here.
         _singTemp.ForEach(item => item.time = Time.realtimeSinceStartup);
 
-        StartCoroutine(CloseSingEffect(_type));
+        StartCoroutine(CloseGoodBadEffect(_type));
     }
     IEnumerator CloseGoodBadEffect(string _type)
     {
         yield return new WaitForSeconds(1f);
-        List<EffectShowDownInGame> _singTemp = effectShowDownList.Where(item => item.type == _type).ToList();
+        List<EffectGoodBadInStage> _singTemp = effectGoodBadList.Where(item => item.type == _type).ToList();
 
         float _time = 0f;
         _singTemp.ForEach(item => _time = item.time);
-        if (_time + 4.9f <= Time.realtimeSinceStartup)
+        if (_time + 0.9f <= Time.realtimeSinceStartup)
         {
-            _singTemp.ForEach(item => item.effectAura.SetActive(false));
-            _singTemp.ForEach(item => item.effectStage.SetActive(false));
+            _singTemp.ForEach(item => item.effect.SetActive(false));
         }
     }
 
