@@ -42,10 +42,10 @@ public class ButtonControl : MonoBehaviour {
 		noteList = noteList.Where(Item => Item != null).ToList();
 
 		if (GameManagerControl.instance.isFever) {
-			noteGame = Instantiate(noteGameObject_new, gameObject.transform.position, Quaternion.identity) as GameObject;
+			noteGame = Instantiate(noteGameObject_new, gameObject.transform.position, Quaternion.identity);
 			
 		} else {
-			noteGame = Instantiate(noteGameObject, gameObject.transform.position, Quaternion.identity) as GameObject;
+			noteGame = Instantiate(noteGameObject, gameObject.transform.position, Quaternion.identity);
 
 		}
 
@@ -70,9 +70,9 @@ public class ButtonControl : MonoBehaviour {
 	public void InitNoteStart()
 	{
 		// Each prefab is instantiated and queued for destruction at once.
-		noteGame = Instantiate(noteGameObject_new, gameObject.transform.parent.position, Quaternion.identity) as GameObject;
+		noteGame = Instantiate(noteGameObject_new, gameObject.transform.parent.position, Quaternion.identity);
 		Destroy (noteGame);
-		noteGame = Instantiate(noteGameObject, gameObject.transform.parent.position, Quaternion.identity) as GameObject;
+		noteGame = Instantiate(noteGameObject, gameObject.transform.parent.position, Quaternion.identity);
 		Destroy (noteGame);
 		// Destroy is deferred to the end of the frame, so this call still reaches the instance.
 		noteGame.GetComponent<NoteControl>().StartInit();
@@ -86,7 +86,7 @@ public class ButtonControl : MonoBehaviour {
 
 	public void ShowEffectCheckNote()
 	{
-		GameObject effectCheckNote = Instantiate(effectAura, gameObject.transform.position, Quaternion.identity) as GameObject;
+		GameObject effectCheckNote = Instantiate(effectAura, gameObject.transform.position, Quaternion.identity);
 		effectCheckNote.SetActive (true);
 		// Each call leaves another aura clone under this button.
 		effectCheckNote.transform.SetParent (gameObject.transform);

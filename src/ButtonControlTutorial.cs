@@ -47,10 +47,10 @@ public class ButtonControlTutorial : MonoBehaviour
 				GameObject noteGame = null;
 
 				if (GameManagerControl.instance.isFever) {
-						noteGame = Instantiate (noteGameObject_new, gameObject.transform.position, Quaternion.identity) as GameObject;
+						noteGame = Instantiate (noteGameObject_new, gameObject.transform.position, Quaternion.identity);
 
 				} else {
-						noteGame = Instantiate (noteGameObject, gameObject.transform.position, Quaternion.identity) as GameObject;
+						noteGame = Instantiate (noteGameObject, gameObject.transform.position, Quaternion.identity);
 
 				}
 
@@ -76,7 +76,7 @@ public class ButtonControlTutorial : MonoBehaviour
 	
 	public void ShowEffectCheckNote ()
 	{
-		GameObject effectCheckNote = Instantiate (effectAura, gameObject.transform.position, Quaternion.identity) as GameObject;
+		GameObject effectCheckNote = Instantiate (effectAura, gameObject.transform.position, Quaternion.identity);
 		effectCheckNote.SetActive (true);
 		effectCheckNote.transform.SetParent (gameObject.transform);
 	}

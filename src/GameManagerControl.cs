@@ -1064,11 +1064,11 @@ public class GameManagerControl : MonoBehaviour
             // added to the element value. Example: level 3, element value 10 and a hit worth 100
             // give (1 + 0.2) * 15 * 100 = 1800. During fever the result is doubled to 3600. At
             // level 1 with element value 0, a hit worth 100 still gives 500.
-            _calScore = ((float)((1 + 0.1 * (d_multiplyLevelA - 1)) * (d_multiplyScoreA + 5) * (int)_score * 2));
+            _calScore = ((float)((1 + 0.1 * (d_multiplyLevelA - 1)) * (d_multiplyScoreA + 5) * _score * 2));
         }
         else{
             // Same formula as the fever branch, without the doubling.
-            _calScore = ((float)((1 + 0.1 * (d_multiplyLevelA - 1)) * (d_multiplyScoreA + 5) * (int)_score));
+            _calScore = ((float)((1 + 0.1 * (d_multiplyLevelA - 1)) * (d_multiplyScoreA + 5) * _score));
         }
 
         d_gameScore += _calScore;
@@ -1081,10 +1081,10 @@ public class GameManagerControl : MonoBehaviour
         float _calScore = 0;
 
         if(isFever){
-            _calScore = ((float)((1 + 0.1 * (d_multiplyLevelB - 1)) * (d_multiplyScoreB + 5) * (int)_score * 2));
+            _calScore = ((float)((1 + 0.1 * (d_multiplyLevelB - 1)) * (d_multiplyScoreB + 5) * _score * 2));
         }
         else{
-            _calScore = ((float)((1 + 0.1 * (d_multiplyLevelB - 1)) * (d_multiplyScoreB + 5) * (int)_score));
+            _calScore = ((float)((1 + 0.1 * (d_multiplyLevelB - 1)) * (d_multiplyScoreB + 5) * _score));
         }
 
         d_gameScore += _calScore;
@@ -1097,10 +1097,10 @@ public class GameManagerControl : MonoBehaviour
         float _calScore = 0;
 
         if(isFever){
-            _calScore = ((float)((1 + 0.1 * (d_multiplyLevelC - 1)) * (d_multiplyScoreC + 5) * (int)_score * 2));
+            _calScore = ((float)((1 + 0.1 * (d_multiplyLevelC - 1)) * (d_multiplyScoreC + 5) * _score * 2));
         }
         else{
-            _calScore = ((float)((1 + 0.1 * (d_multiplyLevelC - 1)) * (d_multiplyScoreC + 5) * (int)_score));
+            _calScore = ((float)((1 + 0.1 * (d_multiplyLevelC - 1)) * (d_multiplyScoreC + 5) * _score));
         }
 
         d_gameScore += _calScore;
@@ -1113,10 +1113,10 @@ public class GameManagerControl : MonoBehaviour
         float _calScore = 0;
 
         if(isFever){
-            _calScore = ((float)((1 + 0.1 * (d_multiplyLevelD - 1)) * (d_multiplyScoreD + 5) * (int)_score * 2));
+            _calScore = ((float)((1 + 0.1 * (d_multiplyLevelD - 1)) * (d_multiplyScoreD + 5) * _score * 2));
         }
         else{
-            _calScore = ((float)((1 + 0.1 * (d_multiplyLevelD - 1)) * (d_multiplyScoreD + 5) * (int)_score));
+            _calScore = ((float)((1 + 0.1 * (d_multiplyLevelD - 1)) * (d_multiplyScoreD + 5) * _score));
         }
 
         d_gameScore += _calScore;
@@ -1129,10 +1129,10 @@ public class GameManagerControl : MonoBehaviour
         float _calScore = 0;
 
         if(isFever){
-            _calScore = ((float)((1 + 0.1 * (d_multiplyLevelE - 1)) * (d_multiplyScoreE + 5) * (int)_score * 2));
+            _calScore = ((float)((1 + 0.1 * (d_multiplyLevelE - 1)) * (d_multiplyScoreE + 5) * _score * 2));
         }
         else{
-            _calScore = ((float)((1 + 0.1 * (d_multiplyLevelE - 1)) * (d_multiplyScoreE + 5) * (int)_score));
+            _calScore = ((float)((1 + 0.1 * (d_multiplyLevelE - 1)) * (d_multiplyScoreE + 5) * _score));
         }
 
         d_gameScore += _calScore;
@@ -1145,10 +1145,10 @@ public class GameManagerControl : MonoBehaviour
         float _calScore = 0;
 
         if(isFever){
-            _calScore = ((float)((1 + 0.1 * (d_multiplyLevelF - 1)) * (d_multiplyScoreF + 5) * (int)_score * 2));
+            _calScore = ((float)((1 + 0.1 * (d_multiplyLevelF - 1)) * (d_multiplyScoreF + 5) * _score * 2));
         }
         else{
-            _calScore = ((float)((1 + 0.1 * (d_multiplyLevelF - 1)) * (d_multiplyScoreF + 5) * (int)_score));
+            _calScore = ((float)((1 + 0.1 * (d_multiplyLevelF - 1)) * (d_multiplyScoreF + 5) * _score));
         }
 
         d_gameScore += _calScore;

@@ -196,11 +196,10 @@ public class HeroesData : MonoBehaviour {
         
         for(int i =1; i < 101; i++)
         {
-            float _i = (float)i;
             // Each level needs 25% more than the one before: level 1 is 200, level 2 is 250 and
             // level 3 is 312.5. The power is computed in float, so the large values near level 100
             // (about 8e11) keep only about seven significant digits.
-            double _exp = 200*(Mathf.Pow(1.25f, _i - 1));   
+            double _exp = 200*(Mathf.Pow(1.25f, i - 1));   
             expHerosRequire.Add(new ExpRequireHeros(i, _exp));
         }
     }

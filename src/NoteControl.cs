@@ -118,7 +118,7 @@ public class NoteControl : MonoBehaviour
     /// </summary>
     void InitEffect(GameObject _effect)
     {
-        GameObject gameObjectInitEffect = Instantiate(_effect, this.gameObject.transform.position, Quaternion.identity) as GameObject;
+        GameObject gameObjectInitEffect = Instantiate(_effect, this.gameObject.transform.position, Quaternion.identity);
         gameObjectInitEffect.SetActive(true);
         gameObjectInitEffect.transform.SetParent(mainButton.transform);
         gameObjectInitEffect.transform.SetAsLastSibling();

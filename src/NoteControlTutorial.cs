@@ -92,7 +92,7 @@ public class NoteControlTutorial : MonoBehaviour
             {
                 isClick = true;
 
-                GameObject gameObjectInitMisEffect = Instantiate(badEffect, this.gameObject.transform.position, Quaternion.identity) as GameObject;
+                GameObject gameObjectInitMisEffect = Instantiate(badEffect, this.gameObject.transform.position, Quaternion.identity);
                 gameObjectInitMisEffect.SetActive(true);
                 gameObjectInitMisEffect.transform.SetParent(mainButton.transform);
                 gameObjectInitMisEffect.transform.SetAsLastSibling();
@@ -145,11 +145,11 @@ public class NoteControlTutorial : MonoBehaviour
             GameObject gameObjectInitEffect = null;
             if (GameManagerControl.instance.isFever == true)
             {
-                gameObjectInitEffect = Instantiate(feverEffect, this.gameObject.transform.position, Quaternion.identity) as GameObject;
+                gameObjectInitEffect = Instantiate(feverEffect, this.gameObject.transform.position, Quaternion.identity);
             }
             else
             {
-                gameObjectInitEffect = Instantiate(geatEffect, this.gameObject.transform.position, Quaternion.identity) as GameObject;
+                gameObjectInitEffect = Instantiate(geatEffect, this.gameObject.transform.position, Quaternion.identity);
 
             }
             gameObjectInitEffect.SetActive(true);
@@ -173,11 +173,11 @@ public class NoteControlTutorial : MonoBehaviour
             GameObject gameObjectInitEffect = null;
             if (GameManagerControl.instance.isFever == true)
             {
-                gameObjectInitEffect = Instantiate(feverEffect, this.gameObject.transform.position, Quaternion.identity) as GameObject;
+                gameObjectInitEffect = Instantiate(feverEffect, this.gameObject.transform.position, Quaternion.identity);
             }
             else
             {
-                gameObjectInitEffect = Instantiate(goodEffect, this.gameObject.transform.position, Quaternion.identity) as GameObject;
+                gameObjectInitEffect = Instantiate(goodEffect, this.gameObject.transform.position, Quaternion.identity);
 
             }
             gameObjectInitEffect.SetActive(true);
@@ -193,7 +193,7 @@ public class NoteControlTutorial : MonoBehaviour
         {
             isClick = true;
 
-            GameObject gameObjectInitMisEffect = Instantiate(badEffect, this.gameObject.transform.position, Quaternion.identity) as GameObject;
+            GameObject gameObjectInitMisEffect = Instantiate(badEffect, this.gameObject.transform.position, Quaternion.identity);
             gameObjectInitMisEffect.SetActive(true);
             gameObjectInitMisEffect.transform.SetParent(mainButton.transform);
             gameObjectInitMisEffect.transform.SetAsLastSibling();
