@@ -77,12 +77,12 @@ public class EffectColtrol : MonoBehaviour
     private GameObject _sing;
     private float numberAddfloat;
 
-    private int temppositionGoodBad;
+    private int positionGoodBad;
     private int loopGood = 0;
     private int loopGreat = 0;
     private int loopFerver = 0;
 
-    private List<EffectSongInGame> effectSingGoodBadRemove = new List<EffectSongInGame>();
+    private List<EffectSongInGame> effectSongTempRemove = new List<EffectSongInGame>();
 
     public void Awake()
     {
@@ -167,22 +167,22 @@ public class EffectColtrol : MonoBehaviour
         switch (_position)
         {
             case "A":
-                temppositionGoodBad = 0;
+                positionGoodBad = 0;
                 break;
             case "B":
-                temppositionGoodBad = 1;
+                positionGoodBad = 1;
                 break;
             case "C":
-                temppositionGoodBad = 2;
+                positionGoodBad = 2;
                 break;
             case "D":
-                temppositionGoodBad = 3;
+                positionGoodBad = 3;
                 break;
             case "E":
-                temppositionGoodBad = 4;
+                positionGoodBad = 4;
                 break;
             case "F":
-                temppositionGoodBad = 5;
+                positionGoodBad = 5;
                 break;
         }
 
@@ -211,7 +211,7 @@ public class EffectColtrol : MonoBehaviour
             // Toggling off then on restarts the object's OnEnable even when it was already active.
             effectSongGood[loopGood].SetActive(false);
             effectSongGood[loopGood].SetActive(true);
-            effectSongGood[loopGood].transform.position = heroesPosition[temppositionGoodBad].transform.position;
+            effectSongGood[loopGood].transform.position = heroesPosition[positionGoodBad].transform.position;
         }
         else if (_typeID == 1)
         {
@@ -232,7 +232,7 @@ public class EffectColtrol : MonoBehaviour
             effectSongGreat[loopGreat].GetComponent<MoveUpObject>().startTime = Time.realtimeSinceStartup + _time;
             effectSongGreat[loopGreat].SetActive(false);
             effectSongGreat[loopGreat].SetActive(true);
-            effectSongGreat[loopGreat].transform.position = heroesPosition[temppositionGoodBad].transform.position;
+            effectSongGreat[loopGreat].transform.position = heroesPosition[positionGoodBad].transform.position;
         }
         else if (_typeID == 2)
         {
@@ -254,29 +254,29 @@ public class EffectColtrol : MonoBehaviour
             effectSongFerver[loopFerver].GetComponent<MoveUpObject>().startTime = Time.realtimeSinceStartup + _time;
             effectSongFerver[loopFerver].SetActive(false);
             effectSongFerver[loopFerver].SetActive(true);
-            effectSongFerver[loopFerver].transform.position = heroesPosition[temppositionGoodBad].transform.position;
+            effectSongFerver[loopFerver].transform.position = heroesPosition[positionGoodBad].transform.position;
         }
     }
 
     public void FixedUpdate()
     {
         // A copy whose five seconds are over is destroyed and dropped.
-        effectSingGoodBadRemove = effectSongTemp.Where(item => item.time <= Time.realtimeSinceStartup).ToList();
-        effectSingGoodBadRemove.ForEach(item => Destroy(item.effect));
-        effectSingGoodBadRemove.ForEach(item => effectSongTemp.Remove(item));
+        effectSongTempRemove = effectSongTemp.Where(item => item.time <= Time.realtimeSinceStartup).ToList();
+        effectSongTempRemove.ForEach(item => Destroy(item.effect));
+        effectSongTempRemove.ForEach(item => effectSongTemp.Remove(item));
     }
 
-    public void ClickGO(string _sstring)
+    public void ClickGO(string _type)
     {
         // Upper bound is exclusive, so random slots are 0 to 4.
         int _position = UnityEngine.Random.Range(0, 5);
-        OpenSingEffect(_sstring, _position);
+        OpenSingEffect(_type, _position);
     }
 
-    public void ClickShowDown(string _sstring)
+    public void ClickShowDown(string _type)
     {
         int _position = UnityEngine.Random.Range(0, 5);
-        OpenShowDownEffect(_sstring, _position);
+        OpenShowDownEffect(_type, _position);
     }
     public void OpenFeverStage1()
     {
@@ -320,60 +320,60 @@ public class EffectColtrol : MonoBehaviour
     public void OpenShowDownEffect(string _type, int _position)
     {
         // Deactivate then reactivate so a retrigger restarts the aura and stage effects.
-        List<EffectShowDownInGame> _singTemp = effectShowDownList.Where(item => item.type == _type).ToList();
-        _singTemp.ForEach(item => item.effectAura.SetActive(false));
-        _singTemp.ForEach(item => item.effectStage.SetActive(false));
+        List<EffectShowDownInGame> _targetItem = effectShowDownList.Where(item => item.type == _type).ToList();
+        _targetItem.ForEach(item => item.effectAura.SetActive(false));
+        _targetItem.ForEach(item => item.effectStage.SetActive(false));
 
-        _singTemp.ForEach(item => item.effectAura.SetActive(true));
-        _singTemp.ForEach(item => item.effectStage.SetActive(true));
+        _targetItem.ForEach(item => item.effectAura.SetActive(true));
+        _targetItem.ForEach(item => item.effectStage.SetActive(true));
         // Stage effect sits at the controller itself; only the aura follows the singer slot.
-        _singTemp.ForEach(item => item.effectStage.transform.position = this.gameObject.transform.position);
-        _singTemp.ForEach(item => item.effectAura.transform.position = heroesPosition[_position].transform.position);
-        // Each trigger records its start time, which CloseSingEffect checks before hiding
+        _targetItem.ForEach(item => item.effectStage.transform.position = this.gameObject.transform.position);
+        _targetItem.ForEach(item => item.effectAura.transform.position = heroesPosition[_position].transform.position);
+        // Each trigger records its start time, which CloseShowDownEffect checks before hiding
         // anything.
-        _singTemp.ForEach(item => item.time = Time.realtimeSinceStartup);
+        _targetItem.ForEach(item => item.time = Time.realtimeSinceStartup);
 
-        StartCoroutine(CloseSingEffect(_type));
+        StartCoroutine(CloseShowDownEffect(_type));
     }
 
-    IEnumerator CloseSingEffect(string _type)
+    IEnumerator CloseShowDownEffect(string _type)
     {
         // After 5 seconds, hides only if no newer trigger happened; the 4.9 margin tolerates timer
         // drift, so a retrigger within 5 seconds keeps the effect open.
         yield return new WaitForSeconds(5f);
-        List<EffectShowDownInGame> _singTemp = effectShowDownList.Where(item => item.type == _type).ToList();
+        List<EffectShowDownInGame> _targetItem = effectShowDownList.Where(item => item.type == _type).ToList();
 
         float _time = 0f;
         // Uses the time of the last matching entry.
-        _singTemp.ForEach(item => _time = item.time);
+        _targetItem.ForEach(item => _time = item.time);
         if (_time + 4.9f <= Time.realtimeSinceStartup)
         {
-            _singTemp.ForEach(item => item.effectAura.SetActive(false));
-            _singTemp.ForEach(item => item.effectStage.SetActive(false));
+            _targetItem.ForEach(item => item.effectAura.SetActive(false));
+            _targetItem.ForEach(item => item.effectStage.SetActive(false));
         }
 
 
     }
     public void OpenGoodBadEffect(string _type, int _position)
     {
-        List<EffectGoodBadInStage> _singTemp = effectGoodBadList.Where(item => item.type == _type).ToList();
-        _singTemp.ForEach(item => item.effect.transform.position = heroesPosition[_position].transform.position);
+        List<EffectGoodBadInStage> _targetItem = effectGoodBadList.Where(item => item.type == _type).ToList();
+        _targetItem.ForEach(item => item.effect.transform.position = heroesPosition[_position].transform.position);
 
         // Only moves and timestamps the effect; it is never activated here.
-        _singTemp.ForEach(item => item.time = Time.realtimeSinceStartup);
+        _targetItem.ForEach(item => item.time = Time.realtimeSinceStartup);
 
         StartCoroutine(CloseGoodBadEffect(_type));
     }
     IEnumerator CloseGoodBadEffect(string _type)
     {
         yield return new WaitForSeconds(1f);
-        List<EffectGoodBadInStage> _singTemp = effectGoodBadList.Where(item => item.type == _type).ToList();
+        List<EffectGoodBadInStage> _targetItem = effectGoodBadList.Where(item => item.type == _type).ToList();
 
         float _time = 0f;
-        _singTemp.ForEach(item => _time = item.time);
+        _targetItem.ForEach(item => _time = item.time);
         if (_time + 0.9f <= Time.realtimeSinceStartup)
         {
-            _singTemp.ForEach(item => item.effect.SetActive(false));
+            _targetItem.ForEach(item => item.effect.SetActive(false));
         }
     }
 
