@@ -202,15 +202,15 @@ public class GameManagerControl : MonoBehaviour
 
     public List<OwnHeroes> ownHeroesOnStage = new List<OwnHeroes>();
 
-    int temp1_d_gameGood = 0;
-    int temp1_d_gameGreat = 0;
-    int temp1_d_gameBad = 0;
+    int d_gameGoodLeft = 0;
+    int d_gameGreatLeft = 0;
+    int d_gameBadLeft = 0;
 
-    int temp2_d_gameGood = 0;
-    int temp2_d_gameGreat = 0;
-    int temp2_d_gameBad = 0;
+    int d_gameGoodShown = 0;
+    int d_gameGreatShown = 0;
+    int d_gameBadShown = 0;
 
-    float temp1_d_gameScore = 0;
+    float d_gameScoreLeft = 0;
 
     float d_multiplyScore;
     float d_multiplyLevel;
@@ -241,13 +241,13 @@ public class GameManagerControl : MonoBehaviour
     bool checkStart;
 
     List<OwnHeroes> _selectHeroesOnStage = new List<OwnHeroes>();
-    List<HeroesList> __dataOwnHeroesList = new List<HeroesList>();
+    List<HeroesList> _ownHeroesDataList = new List<HeroesList>();
     List<HeroesList> _heroSeason1 = new List<HeroesList>();
     List<HeroesList> _heroSeason2 = new List<HeroesList>();
     List<HeroesList> _heroSeason3 = new List<HeroesList>();
-    List<HeroesList> _data2InitSprite = new List<HeroesList>();
-    List<OwnHeroes> _data3InitSprite = new List<OwnHeroes>();
-    List<HeroesList> spriteonrealstage = new List<HeroesList>();
+    List<HeroesList> _stageHeroesData = new List<HeroesList>();
+    List<OwnHeroes> _stageOwnHeroes = new List<OwnHeroes>();
+    List<HeroesList> _stageButtonHeroes = new List<HeroesList>();
 
     List<HeroesList> _heroesDataList = new List<HeroesList>();
     List<OwnHeroes> _ownHeroesOnstage = new List<OwnHeroes>();
@@ -457,27 +457,27 @@ public class GameManagerControl : MonoBehaviour
 
         string _songName = null;
         // When several entries match, ForEach leaves the last one's name and element.
-        List<SongList> _data = SongDataManager.instance.songList.Where(item => item.IdSong == songId).ToList();
+        List<SongList> _songs = SongDataManager.instance.songList.Where(item => item.IdSong == songId).ToList();
         gameAudio.clip = SongDataManager.instance.songForGamePlay;
         
-        _data.ForEach(item => _songName = item.songName);
-        _data.ForEach(item => d_songType = item.songElement);
+        _songs.ForEach(item => _songName = item.songName);
+        _songs.ForEach(item => d_songType = item.songElement);
 
-        List<SongSubList> _data2 = SongDataManager.instance.songSubList.Where(item => item.IdSong == songId + d_songClass).ToList();
+        List<SongSubList> _subLists = SongDataManager.instance.songSubList.Where(item => item.IdSong == songId + d_songClass).ToList();
         
         // newSongList refers to the sub-list's note list, not a copy. The isPlayed flags reset
         // below therefore change the shared song data.
-        _data2.ForEach(item => newSongList = item.songNote);
+        _subLists.ForEach(item => newSongList = item.songNote);
              
-        for (int j = 0; j < _data2.Count; j++)
+        for (int j = 0; j < _subLists.Count; j++)
         {
-            if (_data2[j].IdSong == (songId + d_songClass))
+            if (_subLists[j].IdSong == (songId + d_songClass))
                 {
                     // d_songClass is reassigned from the matched entry. The ID checked is the one
                     // built before this assignment.
-                    d_songClass = _data2[j].songClass;
-                    ShowNameSong(_songName + " " + _data2[j].songClass);
-                    d_maxComboInGame = _data2[j].countNote;
+                    d_songClass = _subLists[j].songClass;
+                    ShowNameSong(_songName + " " + _subLists[j].songClass);
+                    d_maxComboInGame = _subLists[j].countNote;
                     // Fever threshold as a quarter of the note count, taken from the matching
                     // sub-list. It stays at its previous value if no sub-list matches.
                     d_gameComboFever = d_maxComboInGame / 4;
@@ -779,9 +779,9 @@ public class GameManagerControl : MonoBehaviour
         {
             for (int i = 0; i < 6; i++)
             {
-                __dataOwnHeroesList = HeroesDataManager.instance.heroesList.Where(item => item.ID == PlayerData.instance.ownHeroesList[i].ID).ToList();
-                __dataOwnHeroesList.ForEach(item => item.isSelect = true);
-                __dataOwnHeroesList.ForEach(item => item.isUnlock = true);
+                _ownHeroesDataList = HeroesDataManager.instance.heroesList.Where(item => item.ID == PlayerData.instance.ownHeroesList[i].ID).ToList();
+                _ownHeroesDataList.ForEach(item => item.isSelect = true);
+                _ownHeroesDataList.ForEach(item => item.isUnlock = true);
                 PlayerData.instance.ownHeroesList[i].isSelect = true;
                 characterOnStageList[PlayerData.instance.ownHeroesList[i].slotIndex - 1].InitHeroesOnStage(PlayerData.instance.ownHeroesList[i].ID);
             }
@@ -837,23 +837,21 @@ public class GameManagerControl : MonoBehaviour
 
         for (int i = 0; i < characterOnStageList.Count; i++)
         {
-            _data2InitSprite = HeroesDataManager.instance.heroesList.Where(item => item.ID == characterOnStageList[i].idIcon).ToList();
-            _data3InitSprite = PlayerData.instance.ownHeroesList.Where(item => item.ID == characterOnStageList[i].idIcon).ToList();
+            _stageHeroesData = HeroesDataManager.instance.heroesList.Where(item => item.ID == characterOnStageList[i].idIcon).ToList();
+            _stageOwnHeroes = PlayerData.instance.ownHeroesList.Where(item => item.ID == characterOnStageList[i].idIcon).ToList();
             Sprite _sprite = null;
-            int _index = 0;
-            _data2InitSprite.ForEach(item => _sprite = item.stageSprite);
+            _stageHeroesData.ForEach(item => _sprite = item.stageSprite);
             // Writes the stage sprite into the UI slot given by the owner's slotIndex, not by loop
             // order.
-            _data3InitSprite.ForEach(item => HeroesSpriteOnUIManage[item.slotIndex- 1].sprite = _sprite);
-            _data3InitSprite.ForEach(item => _index = item.slotIndex - 1);
+            _stageOwnHeroes.ForEach(item => HeroesSpriteOnUIManage[item.slotIndex- 1].sprite = _sprite);
         }
 
         for (int i = 0; i < characterOnStageList.Count; i++)
         {
             // The scene sprites are copied from the UI slots, so the block above has to run first.
             EffectColtrol.instance.heroesPosition[i].GetComponent<SpriteRenderer>().sprite = HeroesSpriteOnUIManage[i].sprite;
-            spriteonrealstage = HeroesDataManager.instance.heroesList.Where(item => item.ID == characterOnStageList[i].idIcon).ToList();
-            spriteonrealstage.ForEach(item => characterButtonOnStageList[i].sprite = item.iconSprite);
+            _stageButtonHeroes = HeroesDataManager.instance.heroesList.Where(item => item.ID == characterOnStageList[i].idIcon).ToList();
+            _stageButtonHeroes.ForEach(item => characterButtonOnStageList[i].sprite = item.iconSprite);
         }
     }
 
@@ -922,19 +920,19 @@ public class GameManagerControl : MonoBehaviour
 
         for (int i = 0; i < characterOnStageList.Count; i++)
         {
-            var _data2 = HeroesDataManager.instance.heroesList.Where(item => item.ID == characterOnStageList[i].idIcon).ToList();
-            var _data3 = PlayerData.instance.ownHeroesList.Where(item => item.ID == characterOnStageList[i].idIcon).ToList();
+            var _stageHeroesData = HeroesDataManager.instance.heroesList.Where(item => item.ID == characterOnStageList[i].idIcon).ToList();
+            var _stageOwnHeroes = PlayerData.instance.ownHeroesList.Where(item => item.ID == characterOnStageList[i].idIcon).ToList();
             Sprite _sprite = null;
-            _data2.ForEach(item => _sprite = item.stageSprite);
-            _data3.ForEach(item => HeroesSpriteOnUIManage[item.slotIndex - 1].sprite = _sprite);
+            _stageHeroesData.ForEach(item => _sprite = item.stageSprite);
+            _stageOwnHeroes.ForEach(item => HeroesSpriteOnUIManage[item.slotIndex - 1].sprite = _sprite);
             
         }
 
         for (int i = 0; i < characterOnStageList.Count; i++)
         {
             EffectColtrol.instance.heroesPosition[i].GetComponent<SpriteRenderer>().sprite = HeroesSpriteOnUIManage[i].sprite;
-            var spriteonrealstage = HeroesDataManager.instance.heroesList.Where(item => item.ID == characterOnStageList[i].idIcon).ToList();
-            spriteonrealstage.ForEach(item => characterButtonOnStageList[i].sprite = item.iconSprite);
+            var _stageButtonHeroes = HeroesDataManager.instance.heroesList.Where(item => item.ID == characterOnStageList[i].idIcon).ToList();
+            _stageButtonHeroes.ForEach(item => characterButtonOnStageList[i].sprite = item.iconSprite);
         }
     }
 
@@ -952,14 +950,14 @@ public class GameManagerControl : MonoBehaviour
     {
         CancelInvoke("StopSoundBMGInGame");
         d_gameScore = 0;
-        temp1_d_gameScore = 0;
-        temp1_d_coin = 0;
-        temp3_d_coin = 0;
+        d_gameScoreLeft = 0;
+        d_coinLeft = 0;
+        d_coin = 0;
 
         d_gameScore = 0;
-        temp1_d_gameScore = 0;
-        temp1_d_coin = 0;
-        temp3_d_coin = 0;
+        d_gameScoreLeft = 0;
+        d_coinLeft = 0;
+        d_coin = 0;
 
          // With this note count the grade percent stays near zero. The grade sprite is also forced
          // to F.
@@ -1319,9 +1317,9 @@ public class GameManagerControl : MonoBehaviour
         // "PlaySpin" accumulates the total gold price of spins. It adds 1000, 2500 or 10,000 per
         // spin by type, even when a Champion spin was free.
         if(ObscuredPrefs.HasKey("PlaySpin")){
-            ObscuredInt _aa = ObscuredPrefs.GetInt("PlaySpin");
-            _aa += 1000;
-            ObscuredPrefs.SetInt("PlaySpin",_aa);
+            ObscuredInt _playSpin = ObscuredPrefs.GetInt("PlaySpin");
+            _playSpin += priceSpinNormal;
+            ObscuredPrefs.SetInt("PlaySpin",_playSpin);
         }
         else{
             ObscuredPrefs.SetInt("PlaySpin",1000);
@@ -1381,9 +1379,9 @@ public class GameManagerControl : MonoBehaviour
         PlayerData.instance.SaveDataGame();
         GoogleAnalyticsV4.instance.LogEvent("Spin ","SpinElite",string.Empty,1);
         if(ObscuredPrefs.HasKey("PlaySpin")){
-            ObscuredInt _aa = ObscuredPrefs.GetInt("PlaySpin");
-            _aa += 2500;
-            ObscuredPrefs.SetInt("PlaySpin",_aa);
+            ObscuredInt _playSpin = ObscuredPrefs.GetInt("PlaySpin");
+            _playSpin += priceSpinElite;
+            ObscuredPrefs.SetInt("PlaySpin",_playSpin);
         }
         else{
             ObscuredPrefs.SetInt("PlaySpin",2500);
@@ -1450,9 +1448,9 @@ public class GameManagerControl : MonoBehaviour
         TokenChampions(-1);
 
         if(ObscuredPrefs.HasKey("PlaySpin")){
-            ObscuredInt _aa = ObscuredPrefs.GetInt("PlaySpin");
-            _aa += 10000;
-            ObscuredPrefs.SetInt("PlaySpin",_aa);
+            ObscuredInt _playSpin = ObscuredPrefs.GetInt("PlaySpin");
+            _playSpin += priceSpinChampion;
+            ObscuredPrefs.SetInt("PlaySpin",_playSpin);
         }
         else{
             ObscuredPrefs.SetInt("PlaySpin",10000);
@@ -1623,17 +1621,17 @@ public class GameManagerControl : MonoBehaviour
 
         // Working copies for the counting animation. The real tallies stay untouched for grading
         // and saving.
-        temp1_d_gameGood = d_gameGood;
-        temp1_d_gameGreat = d_gameGreat;
-        temp1_d_gameBad = d_gameBad;
-        temp2_d_gameGood = 0;
-        temp2_d_gameGreat = 0;
-        temp2_d_gameBad = 0;
-        temp1_d_gameScore = 0;
-        temp2_d_gameScore = 0;
-        temp1_d_coin = 0;
-        temp2_d_coin = 0;
-        temp3_d_coin = 0;
+        d_gameGoodLeft = d_gameGood;
+        d_gameGreatLeft = d_gameGreat;
+        d_gameBadLeft = d_gameBad;
+        d_gameGoodShown = 0;
+        d_gameGreatShown = 0;
+        d_gameBadShown = 0;
+        d_gameScoreLeft = 0;
+        d_gameScoreShown = 0;
+        d_coinLeft = 0;
+        d_coinShown = 0;
+        d_coin = 0;
 
         resultPanel.SetActive(true);
         resultPanel_back_bt.SetActive(false);
@@ -1641,24 +1639,24 @@ public class GameManagerControl : MonoBehaviour
 
         resultGrade.SetActive(false);
 
-        temp1_d_gameScore = d_gameScore;
+        d_gameScoreLeft = d_gameScore;
         // Gold earned is the score divided by 2000. Example: a score of 500,000 gives 250 gold.
         // The later casts to int drop any fraction.
-        temp1_d_coin = (temp1_d_gameScore / temp1_d_gameScoreForScor);
-        temp3_d_coin = temp1_d_coin;
+        d_coinLeft = (d_gameScoreLeft / d_scorePerCoin);
+        d_coin = d_coinLeft;
 
 
         // Keeps a running total of all gold ever earned from play under "PlayGoldScore". The first
         // result creates the key.
         if (ObscuredPrefs.HasKey("PlayGoldScore"))
         {
-            ObscuredInt _ads = ObscuredPrefs.GetInt("PlayGoldScore");
-            _ads += (int)temp1_d_coin;
-            ObscuredPrefs.SetInt("PlayGoldScore", _ads);
+            ObscuredInt _playGoldScore = ObscuredPrefs.GetInt("PlayGoldScore");
+            _playGoldScore += (int)d_coinLeft;
+            ObscuredPrefs.SetInt("PlayGoldScore", _playGoldScore);
         }
         else
         {
-            ObscuredPrefs.SetInt("PlayGoldScore", (int)temp1_d_coin);
+            ObscuredPrefs.SetInt("PlayGoldScore", (int)d_coinLeft);
         }
 
         resultGeart.text = "0";
@@ -1676,12 +1674,12 @@ public class GameManagerControl : MonoBehaviour
         StartCoroutine("ShowResultScore");
     }
 
-    private ObscuredFloat temp2_d_gameScore = 0;
-    private ObscuredFloat temp1_d_coin = 0;
-    private ObscuredFloat temp2_d_coin = 0;
-    private ObscuredFloat temp3_d_coin = 0;
+    private ObscuredFloat d_gameScoreShown = 0;
+    private ObscuredFloat d_coinLeft = 0;
+    private ObscuredFloat d_coinShown = 0;
+    private ObscuredFloat d_coin = 0;
 
-    private ObscuredFloat temp1_d_gameScoreForScor = 2000;
+    private ObscuredFloat d_scorePerCoin = 2000;
 
     IEnumerator ShowResultScore()
     {
@@ -1696,16 +1694,16 @@ public class GameManagerControl : MonoBehaviour
                 isCountGoodBad = false;
             }
 
-            if (temp1_d_gameGreat > 0)
+            if (d_gameGreatLeft > 0)
             {
                 // Counts down in steps of 10 per frame. The overshoot past zero is hidden by
                 // showing the real total once the step passes it.
-                temp1_d_gameGreat -= 10;
-                temp2_d_gameGreat += 10;
+                d_gameGreatLeft -= 10;
+                d_gameGreatShown += 10;
 
-                if (temp2_d_gameGreat < d_gameGreat)
+                if (d_gameGreatShown < d_gameGreat)
                 {
-                    resultGeart.text = temp2_d_gameGreat.ToString("N0");
+                    resultGeart.text = d_gameGreatShown.ToString("N0");
                 }
                 else
                 {
@@ -1714,14 +1712,14 @@ public class GameManagerControl : MonoBehaviour
                 
             }
 
-            if (temp1_d_gameGood > 0)
+            if (d_gameGoodLeft > 0)
             {
-                temp1_d_gameGood -= 10;
-                temp2_d_gameGood += 10;
+                d_gameGoodLeft -= 10;
+                d_gameGoodShown += 10;
 
-                if (temp2_d_gameGood < d_gameGood)
+                if (d_gameGoodShown < d_gameGood)
                 {
-                    resultGood.text = temp2_d_gameGood.ToString("N0");
+                    resultGood.text = d_gameGoodShown.ToString("N0");
                 }
                 else
                 {
@@ -1730,14 +1728,14 @@ public class GameManagerControl : MonoBehaviour
                 
             }
 
-            if (temp1_d_gameBad > 0)
+            if (d_gameBadLeft > 0)
             {
-                temp1_d_gameBad -= 10;
-                temp2_d_gameBad += 10;
+                d_gameBadLeft -= 10;
+                d_gameBadShown += 10;
 
-                if (temp2_d_gameBad < d_gameBad)
+                if (d_gameBadShown < d_gameBad)
                 {
-                    resultBad.text = temp2_d_gameBad.ToString("N0");
+                    resultBad.text = d_gameBadShown.ToString("N0");
                 }
                 else
                 {
@@ -1746,7 +1744,7 @@ public class GameManagerControl : MonoBehaviour
                 
             }
 
-            if (temp1_d_gameBad <= 0 && temp1_d_gameGood <= 0 && temp1_d_gameGreat <= 0)
+            if (d_gameBadLeft <= 0 && d_gameGoodLeft <= 0 && d_gameGreatLeft <= 0)
             {
                 isCountGoodBad = false;
             }
@@ -1761,20 +1759,20 @@ public class GameManagerControl : MonoBehaviour
             if(Input.touchCount > 0){
                 isCountScore = false;
             }
-            if (temp1_d_gameScore > 0)
+            if (d_gameScoreLeft > 0)
             {
                 // The score counts up by 10,000 per frame. Example: 95,000 takes ten frames, and
                 // the last frame shows the exact score.
-                temp2_d_gameScore += 10000;
-                temp1_d_gameScore -= 10000;
-                resultScore.text = temp2_d_gameScore.ToString("n0");
+                d_gameScoreShown += 10000;
+                d_gameScoreLeft -= 10000;
+                resultScore.text = d_gameScoreShown.ToString("n0");
             }
             else
             {
                 resultScore.text = d_gameScore.ToString("n0");
             }
 
-            if (temp1_d_gameScore <= 0)
+            if (d_gameScoreLeft <= 0)
             {
                 isCountScore = false;
                 resultScore.text = d_gameScore.ToString("n0");
@@ -1789,23 +1787,23 @@ public class GameManagerControl : MonoBehaviour
             if(Input.touchCount > 0){
                 isCountCoin = false;
             }
-            if (temp1_d_coin > 0)
+            if (d_coinLeft > 0)
             {
                 // Same stepping as the score, applied to the coin total.
-                temp2_d_coin += 10000;
-                temp1_d_coin -= 10000;
-                resultCoin.text = temp2_d_coin.ToString("n0");
+                d_coinShown += 10000;
+                d_coinLeft -= 10000;
+                resultCoin.text = d_coinShown.ToString("n0");
             }
             else
             {
                 // Shown as an int to match the gold actually credited.
-                resultCoin.text = ((int)temp3_d_coin).ToString("n0");
+                resultCoin.text = ((int)d_coin).ToString("n0");
             }
 
-            if (temp1_d_coin <= 0)
+            if (d_coinLeft <= 0)
             {
                 isCountCoin = false;
-                resultCoin.text = ((int)temp3_d_coin).ToString("n0");
+                resultCoin.text = ((int)d_coin).ToString("n0");
             }
             yield return null;
         }
@@ -2014,24 +2012,24 @@ public class GameManagerControl : MonoBehaviour
         // Normal grade is P, S or A, and the run just played was Normal.
         if (!PlayerPrefs.HasKey("Score_Hard_" + songId))
         {
-            bool _switch = false;
+            bool _hardOpen = false;
             switch (PlayerPrefs.GetString("Grade_Normal_" + songId))
             {
                 case "P":
-                    _switch = true;
+                    _hardOpen = true;
                     break;
                 case "S":
-                    _switch = true;
+                    _hardOpen = true;
                     break;
                 case "A":
-                    _switch = true;
+                    _hardOpen = true;
                     break;
                 default:
-                    _switch = false;
+                    _hardOpen = false;
                     break;
             }
 
-            if (_switch)
+            if (_hardOpen)
             {
                 if (d_songClass == "Normal")
                 {
@@ -2042,7 +2040,7 @@ public class GameManagerControl : MonoBehaviour
 
         // Gold is credited only after the counting animation finishes. Closing or leaving the
         // panel earlier skips the credit.
-        SetGoldPlayerWhenEnd((int)temp3_d_coin);
+        SetGoldPlayerWhenEnd((int)d_coin);
 
         yield return new WaitForSeconds(0.5f);
         resultPanel_back_bt.SetActive(true);
@@ -2085,10 +2083,10 @@ public class GameManagerControl : MonoBehaviour
                 break;
         }
 
-        var _data5 = PlayerData.instance.ownHeroesList.Where(item => item.isSelect == true).ToList();
-        foreach(OwnHeroes obj in _data5)
+        var _selectedHeroes = PlayerData.instance.ownHeroesList.Where(item => item.isSelect == true).ToList();
+        foreach(OwnHeroes _hero in _selectedHeroes)
         {
-            d_multiplyLevel += obj.Level;
+            d_multiplyLevel += _hero.Level;
         }
     }
 
@@ -2096,7 +2094,6 @@ public class GameManagerControl : MonoBehaviour
     {
         d_multiplyScoreA = 0;
         d_multiplyLevelA = 0;
-        int _index = 0;
         switch (d_songType)
         {
             case "Flame":
@@ -2132,7 +2129,6 @@ public class GameManagerControl : MonoBehaviour
     {
         d_multiplyScoreB = 0;
         d_multiplyLevelB = 0;
-        int _index = 0;
         switch (d_songType)
         {
             case "Flame":
@@ -2163,7 +2159,6 @@ public class GameManagerControl : MonoBehaviour
     {
         d_multiplyScoreC = 0;
         d_multiplyLevelC = 0;
-        int _index = 0;
         switch (d_songType)
         {
             case "Flame":
@@ -2194,7 +2189,6 @@ public class GameManagerControl : MonoBehaviour
     {
         d_multiplyScoreD = 0;
         d_multiplyLevelD = 0;
-        int _index = 0;
         switch (d_songType)
         {
             case "Flame":
@@ -2225,7 +2219,6 @@ public class GameManagerControl : MonoBehaviour
     {
         d_multiplyScoreE = 0;
         d_multiplyLevelE = 0;
-        int _index = 0;
         switch (d_songType)
         {
             case "Flame":
@@ -2258,7 +2251,6 @@ public class GameManagerControl : MonoBehaviour
     {
         d_multiplyScoreF = 0;
         d_multiplyLevelF = 0;
-        int _index = 0;
         switch (d_songType)
         {
             case "Flame":
@@ -2285,16 +2277,16 @@ public class GameManagerControl : MonoBehaviour
         _heroesDataList.ForEach(item => d_multiplyLevelF = item.Level);
     }
 
-    public void SwapHeroOnStage(int oldID, int newID)
+    public void SwapHeroOnStage(int oldIndex, int newIndex)
     {
         // Swaps the IDs of two team slots, then rebuilds both slots from their new IDs. The
         // arguments are indices into heroInTeamOnManage, not hero IDs.
-        string _data = heroInTeamOnManage[oldID].id;
-        heroInTeamOnManage[oldID].id = heroInTeamOnManage[newID].id;
-        heroInTeamOnManage[newID].id = _data;
+        string _id = heroInTeamOnManage[oldIndex].id;
+        heroInTeamOnManage[oldIndex].id = heroInTeamOnManage[newIndex].id;
+        heroInTeamOnManage[newIndex].id = _id;
 
-        heroInTeamOnManage[oldID].InitOnstage(heroInTeamOnManage[oldID].id);
-        heroInTeamOnManage[newID].InitOnstage(heroInTeamOnManage[newID].id);
+        heroInTeamOnManage[oldIndex].InitOnstage(heroInTeamOnManage[oldIndex].id);
+        heroInTeamOnManage[newIndex].InitOnstage(heroInTeamOnManage[newIndex].id);
 
     }
 
@@ -2440,9 +2432,9 @@ public class GameManagerControl : MonoBehaviour
         SongDataManager.instance.ReCheckSongList();
         AlbumControl.instance.CheckUnlock();
 
-        var _data = HeroesDataManager.instance.heroesList.Where(item => item.ID == d_spinID).ToList();
-        _data.ForEach(item => _spinSprite = item.stageSprite);
-        _data.ForEach(item => _stringName = item.Name);
+        var _heroes = HeroesDataManager.instance.heroesList.Where(item => item.ID == d_spinID).ToList();
+        _heroes.ForEach(item => _spinSprite = item.stageSprite);
+        _heroes.ForEach(item => _stringName = item.Name);
 
         character_name.text = _stringName;
 
@@ -2880,8 +2872,8 @@ public class GameManagerControl : MonoBehaviour
     {
         if (PlayerPrefs.HasKey("EffectSetting"))
         {
-            int _i = PlayerPrefs.GetInt("EffectSetting");
-            if (_i == 0)
+            int _effectSetting = PlayerPrefs.GetInt("EffectSetting");
+            if (_effectSetting == 0)
             {
                 isEnableEffect = false;
                 effectEnable.SetActive(false);
