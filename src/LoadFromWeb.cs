@@ -79,7 +79,7 @@ public class LoadFromWeb : MonoBehaviour
             // ตรวจว่าตัวแปรชั่วคราวเคยมีคีย์เวิร์ดหรือยัง ถ้าว่างให้ใช้คีย์เวิร์ดใหม่
             if (string.IsNullOrEmpty(mykeycode))
             {
-                keyCode = EndCodemd5("LorneLix") + RandomKeyCode();
+                keyCode = HashMd5("LorneLix") + RandomKeyCode();
                 mykeycode = keyCode;
             }
             // ตรวจว่าตัวแปรชั่วคราวเคยมีคีย์เวิร์ดหรือยัง จะใช้คีย์เวิร์ดเแบบเก่า
@@ -124,8 +124,7 @@ public class LoadFromWeb : MonoBehaviour
     IEnumerator LogInSaveGame(string _email, string _password)
     {
 
-        string email = _email;
-        string passWord = EndCodemd5(_password);
+        string passWord = HashMd5(_password);
         loginEmail = null;
         loginPassword = null;
         WWWForm form = new WWWForm();
@@ -189,8 +188,7 @@ public class LoadFromWeb : MonoBehaviour
 
     IEnumerator LogInLoadGame(string _email, string _password)
     {
-        string email = _email;
-        string passWord = EndCodemd5(_password);
+        string passWord = HashMd5(_password);
         loginEmail = null;
         loginPassword = null;
         WWWForm form = new WWWForm();
@@ -323,18 +321,18 @@ public class LoadFromWeb : MonoBehaviour
     {
     }
 
-    private string EndCodemd5(string pass)
+    private string HashMd5(string pass)
     {
-        System.Security.Cryptography.MD5CryptoServiceProvider x = new System.Security.Cryptography.MD5CryptoServiceProvider();
-        byte[] bs = System.Text.Encoding.UTF8.GetBytes(pass);
-        bs = x.ComputeHash(bs);
-        System.Text.StringBuilder s = new System.Text.StringBuilder();
-        foreach (byte b in bs)
+        System.Security.Cryptography.MD5CryptoServiceProvider md5 = new System.Security.Cryptography.MD5CryptoServiceProvider();
+        byte[] bytes = System.Text.Encoding.UTF8.GetBytes(pass);
+        bytes = md5.ComputeHash(bytes);
+        System.Text.StringBuilder hex = new System.Text.StringBuilder();
+        foreach (byte b in bytes)
         {
-            s.Append(b.ToString("x2").ToLower());
+            hex.Append(b.ToString("x2").ToLower());
         }
 
-        return s.ToString();
+        return hex.ToString();
     }
 
     private void TestSendData()
@@ -344,9 +342,9 @@ public class LoadFromWeb : MonoBehaviour
         StartCoroutine(LoadData(TestLoadData));
     }
 
-    private IEnumerator LoadData(string TestLoadData)
+    private IEnumerator LoadData(string gameData)
     {
-        string result = TestLoadData;
+        string result = gameData;
         Debug.Log("result :" + result);
         result = DecodeFromURL(result);
         Debug.Log("DecodeFromURL :" + result);
@@ -381,9 +379,9 @@ public class LoadFromWeb : MonoBehaviour
                             }
                             else if (keyValue[0] == "PlayerData")
                             {
-                                string tmp = DecodePlayerData(keyValue[1]);
-                                print("pref [1]" + tmp);
-                                JsonUtility.FromJsonOverwrite(tmp, PlayerData.instance);
+                                string playerDataJson = DecodePlayerData(keyValue[1]);
+                                print("pref [1]" + playerDataJson);
+                                JsonUtility.FromJsonOverwrite(playerDataJson, PlayerData.instance);
                                 GameManagerControl.instance.d_Gold = PlayerData.instance.playerGold;
                             }
                             else if (keyValue[0] == "TeamHeroesTiny")
@@ -456,8 +454,6 @@ public class LoadFromWeb : MonoBehaviour
     {
         OpenWaitBG();
         data = EncodeToURL(gameData);
-        string email = "player@mail.example";
-        string passWord = "PASSWORD_HASH_PLACEHOLDER";
 
         WWWForm form = new WWWForm();
 
@@ -497,13 +493,13 @@ public class LoadFromWeb : MonoBehaviour
                         {
                             for (int a = 0; a < alldata.Count; a++)
                             {
-                                Dictionary<string, object> data = alldata[a] as Dictionary<string, object>;
-                                if (data != null)
+                                Dictionary<string, object> entry = alldata[a] as Dictionary<string, object>;
+                                if (entry != null)
                                 {
-                                    print(data["playername"].ToString());
-                                    if (!string.IsNullOrEmpty(data["playername"].ToString()))
+                                    print(entry["playername"].ToString());
+                                    if (!string.IsNullOrEmpty(entry["playername"].ToString()))
                                     {
-                                        SetUpName(data["playername"].ToString());
+                                        SetUpName(entry["playername"].ToString());
                                     }
                                     OpenMainMenu();
                                     NotificationControl.instance.ShowText("บันทึกสำเร็จ");
@@ -579,32 +575,32 @@ public class LoadFromWeb : MonoBehaviour
                             print(alldata);
                             for (int a = 0; a < alldata.Count; a++)
                             {
-                                Dictionary<string, object> data = alldata[a] as Dictionary<string, object>;
-                                print(data);
-                                if (data != null && !string.IsNullOrEmpty(data["time"].ToString()))
+                                Dictionary<string, object> entry = alldata[a] as Dictionary<string, object>;
+                                print(entry);
+                                if (entry != null && !string.IsNullOrEmpty(entry["time"].ToString()))
                                 {
-                                    print("alldatatime.ToString:" + data["time"].ToString());
-                                    print("Email:" + data["email"].ToString());
+                                    print("alldatatime.ToString:" + entry["time"].ToString());
+                                    print("Email:" + entry["email"].ToString());
                                     print("loginEmail:" + loginEmail);
                                     print("loadGameData:" + loadGameData);
 
-                                    if (int.Parse(data["time"].ToString()) == 0)
+                                    if (int.Parse(entry["time"].ToString()) == 0)
                                     {
                                         // ตรวจเจอ email กับ gamedata         
-                                        if (data["email"].ToString() == loginEmail &&
-                                            !string.IsNullOrEmpty(data["gamedata"].ToString()))
+                                        if (entry["email"].ToString() == loginEmail &&
+                                            !string.IsNullOrEmpty(entry["gamedata"].ToString()))
                                         {
                                             CheckKeyCode();
                                             PlayerPrefs.DeleteAll();
                                             CheckKeyCode();
-                                            print(data["gamedata"].ToString());
-                                            print(data["email"].ToString());
-                                            print(data["analytics"].ToString());
-                                            print(data["time"].ToString());
-                                            StartCoroutine(LoadData(data["gamedata"].ToString()));
-                                            if (!string.IsNullOrEmpty(data["playername"].ToString()))
+                                            print(entry["gamedata"].ToString());
+                                            print(entry["email"].ToString());
+                                            print(entry["analytics"].ToString());
+                                            print(entry["time"].ToString());
+                                            StartCoroutine(LoadData(entry["gamedata"].ToString()));
+                                            if (!string.IsNullOrEmpty(entry["playername"].ToString()))
                                             {
-                                                SetUpName(data["playername"].ToString());
+                                                SetUpName(entry["playername"].ToString());
                                             }
                                         }
                                         else
@@ -612,9 +608,9 @@ public class LoadFromWeb : MonoBehaviour
                                             NotificationControl.instance.ShowText("ไม่พบข้อมูล");
                                         }
                                     }
-                                    else if (int.Parse(data["time"].ToString()) > 0)
+                                    else if (int.Parse(entry["time"].ToString()) > 0)
                                     {
-                                        NotificationControl.instance.ShowText(data["analytics"].ToString());
+                                        NotificationControl.instance.ShowText(entry["analytics"].ToString());
                                     }
                                 }
                             }
@@ -714,33 +710,22 @@ public class LoadFromWeb : MonoBehaviour
     /// <returns>The encoded string</returns>
     public static string EncodeToURL(string toEncode)
     {
-        string _a = toEncode;
-        _a = _a.Replace(":", "!!!!!");
-        return _a;
+        return toEncode.Replace(":", "!!!!!");
     }
 
     public static string DecodeFromURL(string encodedData)
     {
-        string _a = encodedData.Replace("!!!!!", ":");
-        return _a;
+        return encodedData.Replace("!!!!!", ":");
     }
 
     public static string EncodePlayerData(string toEncode)
     {
-        string _a = toEncode;
-        _a = _a.Replace("\"", "AAAAAAAAAA");
-        _a = _a.Replace("#", "@");
-
-        return _a;
+        return toEncode.Replace("\"", "AAAAAAAAAA").Replace("#", "@");
     }
 
     public static string DecodePlayerData(string encodedData)
     {
-        string _a = encodedData;
-        _a = _a.Replace("AAAAAAAAAA", "\"");
-        _a = _a.Replace("@", "#");
-
-        return _a;
+        return encodedData.Replace("AAAAAAAAAA", "\"").Replace("@", "#");
     }
 
     #endregion
