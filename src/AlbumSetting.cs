@@ -8,12 +8,12 @@ public class AlbumSetting : MonoBehaviour {
     public Sprite imageInAlbum;
 	bool isUnLock = true;
 
-	public void ImageOfAlbum(Sprite _imageName, bool _unlock)
+	public void ImageOfAlbum(Sprite _image, bool _unlock)
 	{
 
 		// Remembered so ClickAlbum opens the big image only for unlocked albums.
 		isUnLock = _unlock;
-		imageInAlbum = _imageName;
+		imageInAlbum = _image;
         
 		if(_unlock)
 		{

@@ -81,13 +81,12 @@ public class CharacterControllerGame : MonoBehaviour
         // must be a valid index into expHerosRequire.
         heroesExpDisplay.text = (exp / HeroesData.instance.expHerosRequire[level].exp * 100).ToString("N0");
 
-        double temp = 0;
         // Scales by the star count of the element matching SingType, e.g. 363 / 300 * 2 = 2.42,
         // plus 10 gives "12".
-        temp = (heroesPop / 300) * CheckSingType(SingType);
-        temp += 10;
+        double _power = (heroesPop / 300) * CheckSingType(SingType);
+        _power += 10;
 
-        heroesPowerDisplay.text = temp.ToString("N0");
+        heroesPowerDisplay.text = _power.ToString("N0");
         heroesSingDisplay.text = SingType;
         heroesShowdownDisplay.text = ShowdownName;
 

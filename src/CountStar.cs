@@ -14,14 +14,14 @@ public class CountStar : MonoBehaviour {
 		}
 	}
 
-	public void Count(int _countStart)
+	public void Count(int _countStar)
 	{
 		for (int i = 0; i < startList.Count; i++) {
 			startList[i].SetActive(false);
 		}
 		
 		// A count above startList.Count throws; zero or a negative count leaves every star hidden.
-		for (int i = 0; i < _countStart; i++) {
+		for (int i = 0; i < _countStar; i++) {
 			startList[i].SetActive(true);
 		}
 

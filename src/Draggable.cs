@@ -103,14 +103,13 @@ public class Draggable : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDra
 		{
 			if (isOnStage)
 			{
-				string temp = null;
-				temp = _id;
+				string draggedId = _id;
 
 				// Stage to stage: this slot takes the target slot's hero, then the target takes
 				// this hero, so the two trade places (each with its own slot index).
 				parentToOldIconReturn.GetComponent<DropZone>().InitOnstage(placeholder.transform.parent.GetComponent<DropZone>().id);
 
-				placeholder.transform.parent.GetComponent<DropZone>().InitOnstage(temp);
+				placeholder.transform.parent.GetComponent<DropZone>().InitOnstage(draggedId);
 
 			}
 			else if (!gameObject.GetComponent<IconCharacterControl>().isSelected)

@@ -13,7 +13,7 @@ public class DropZone : MonoBehaviour, IDropHandler, IPointerEnterHandler, IPoin
     public int OnStageIndex;
     public string id;
     private IconCharacterControl character;
-    private Transform _temp = null;
+    private Transform _previousParent = null;
 
     public List<GameObject> spinHeroesList = new List<GameObject>();
 
@@ -90,7 +90,7 @@ public class DropZone : MonoBehaviour, IDropHandler, IPointerEnterHandler, IPoin
         Draggable d = eventData.pointerDrag.GetComponent<Draggable>();
         if (d != null)
         {
-            _temp = d.parentToReturnTo;
+            _previousParent = d.parentToReturnTo;
             d.parentToReturnTo = this.transform;
 
         }

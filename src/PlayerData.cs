@@ -145,10 +145,10 @@ public class PlayerData : MonoBehaviour
         // ID. IDs with no catalogue entry are skipped.
         for (int i = 0; i < ownHeroesList.Count; i++)
         {
-            List<HeroesList> _tempHeroes = HeroesDataManager.instance.heroesList.Where(item => item.ID == ownHeroesList[i].ID).ToList();
-            _tempHeroes.ForEach(item => item.isUnlock = true);
-            _tempHeroes.ForEach(item => item.Level = ownHeroesList[i].Level);
-            _tempHeroes.ForEach(item => item.isSelect = ownHeroesList[i].isSelect);
+            List<HeroesList> _heroesData = HeroesDataManager.instance.heroesList.Where(item => item.ID == ownHeroesList[i].ID).ToList();
+            _heroesData.ForEach(item => item.isUnlock = true);
+            _heroesData.ForEach(item => item.Level = ownHeroesList[i].Level);
+            _heroesData.ForEach(item => item.isSelect = ownHeroesList[i].isSelect);
         }
 
         GameManagerControl.instance.GetCharacterInToManager();
@@ -178,10 +178,10 @@ public class PlayerData : MonoBehaviour
     {
         for (int i = 0; i < ownHeroesList.Count; i++)
         {
-            List<HeroesList> _tempHeroes = HeroesDataManager.instance.heroesList.Where(item => item.ID == ownHeroesList[i].ID).ToList();
-            _tempHeroes.ForEach(item => item.isUnlock = true);
-            _tempHeroes.ForEach(item => item.Level = ownHeroesList[i].Level);
-            _tempHeroes.ForEach(item => item.isSelect = ownHeroesList[i].isSelect);
+            List<HeroesList> _heroesData = HeroesDataManager.instance.heroesList.Where(item => item.ID == ownHeroesList[i].ID).ToList();
+            _heroesData.ForEach(item => item.isUnlock = true);
+            _heroesData.ForEach(item => item.Level = ownHeroesList[i].Level);
+            _heroesData.ForEach(item => item.isSelect = ownHeroesList[i].isSelect);
         }
 
         GameManagerControl.instance.GetCharacterInToManager();
@@ -193,40 +193,40 @@ public class PlayerData : MonoBehaviour
     /// </summary>
     public void AddHeroesInPlayerData(string _id)
     {
-        List<OwnHeroes> _tempOwnheroes = ownHeroesList.Where(item => item.ID == _id).ToList();
+        List<OwnHeroes> _ownedHeroes = ownHeroesList.Where(item => item.ID == _id).ToList();
 
         string _nameHero = string.Empty;
 
-        if (_tempOwnheroes.Count == 0)
+        if (_ownedHeroes.Count == 0)
         {
             ownHeroesList.Add(new OwnHeroes(_id, 1));
 
-            List<HeroesList> _tempHeroes = HeroesDataManager.instance.heroesList.Where(item => item.ID == _id).ToList();
-            _tempHeroes.ForEach(item => _nameHero = item.Name);
+            List<HeroesList> _heroesData = HeroesDataManager.instance.heroesList.Where(item => item.ID == _id).ToList();
+            _heroesData.ForEach(item => _nameHero = item.Name);
 
             string _str = "ได้รับ" + _nameHero;
             GameManagerControl.instance.OpenNewHeroText(_str);
         }
         else
         {
-            float _tempLevel = 0;
-            _tempOwnheroes.ForEach(item => item.Level += 1);
+            float _newLevel = 0;
+            _ownedHeroes.ForEach(item => item.Level += 1);
 
-            List<HeroesList> _tempHeroes = HeroesDataManager.instance.heroesList.Where(item => item.ID == _id).ToList();
-            _tempHeroes.ForEach(item => _nameHero = item.Name);
+            List<HeroesList> _heroesData = HeroesDataManager.instance.heroesList.Where(item => item.ID == _id).ToList();
+            _heroesData.ForEach(item => _nameHero = item.Name);
 
-            _tempOwnheroes.ForEach(item => _tempLevel = item.Level);
+            _ownedHeroes.ForEach(item => _newLevel = item.Level);
 
-            string _str = _nameHero + " เป็นเลเวล " + _tempLevel;
+            string _str = _nameHero + " เป็นเลเวล " + _newLevel;
             GameManagerControl.instance.OpenNewHeroText(_str);
         }
 
         // Re-syncs unlock and level for every owned hero. Selection is not copied here.
         foreach (OwnHeroes _hero in ownHeroesList)
         {
-            List<HeroesList> _tempHeroes = HeroesDataManager.instance.heroesList.Where(item => item.ID == _hero.ID).ToList();
-            _tempHeroes.ForEach(item => item.isUnlock = true);
-            _tempHeroes.ForEach(item => item.Level = _hero.Level);
+            List<HeroesList> _heroesData = HeroesDataManager.instance.heroesList.Where(item => item.ID == _hero.ID).ToList();
+            _heroesData.ForEach(item => item.isUnlock = true);
+            _heroesData.ForEach(item => item.Level = _hero.Level);
 
         }
 

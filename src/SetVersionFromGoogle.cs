@@ -14,14 +14,14 @@ public class SetVersionFromGoogle : MonoBehaviour {
     {
         if (GoogleAnalyticsV4.instance != null && bundleVersion == true)
         {
-            Text _a = gameObject.GetComponent<Text>();
-            _a.text ="V " + GoogleAnalyticsV4.instance.bundleVersion;
+            Text _text = gameObject.GetComponent<Text>();
+            _text.text ="V " + GoogleAnalyticsV4.instance.bundleVersion;
         }
 
         if (GoogleAnalyticsV4.instance != null && bundleIdentifier == true)
         {
-            Text _a = gameObject.GetComponent<Text>();
-            _a.text = "_" + GoogleAnalyticsV4.instance.bundleIdentifier;
+            Text _text = gameObject.GetComponent<Text>();
+            _text.text = "_" + GoogleAnalyticsV4.instance.bundleIdentifier;
         }
 
     }
