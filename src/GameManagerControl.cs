@@ -920,8 +920,8 @@ public class GameManagerControl : MonoBehaviour
 
         for (int i = 0; i < characterOnStageList.Count; i++)
         {
-            var _stageHeroesData = HeroesDataManager.instance.heroesList.Where(item => item.ID == characterOnStageList[i].idIcon).ToList();
-            var _stageOwnHeroes = PlayerData.instance.ownHeroesList.Where(item => item.ID == characterOnStageList[i].idIcon).ToList();
+            _stageHeroesData = HeroesDataManager.instance.heroesList.Where(item => item.ID == characterOnStageList[i].idIcon).ToList();
+            _stageOwnHeroes = PlayerData.instance.ownHeroesList.Where(item => item.ID == characterOnStageList[i].idIcon).ToList();
             Sprite _sprite = null;
             _stageHeroesData.ForEach(item => _sprite = item.stageSprite);
             _stageOwnHeroes.ForEach(item => HeroesSpriteOnUIManage[item.slotIndex - 1].sprite = _sprite);
@@ -931,7 +931,7 @@ public class GameManagerControl : MonoBehaviour
         for (int i = 0; i < characterOnStageList.Count; i++)
         {
             EffectColtrol.instance.heroesPosition[i].GetComponent<SpriteRenderer>().sprite = HeroesSpriteOnUIManage[i].sprite;
-            var _stageButtonHeroes = HeroesDataManager.instance.heroesList.Where(item => item.ID == characterOnStageList[i].idIcon).ToList();
+            _stageButtonHeroes = HeroesDataManager.instance.heroesList.Where(item => item.ID == characterOnStageList[i].idIcon).ToList();
             _stageButtonHeroes.ForEach(item => characterButtonOnStageList[i].sprite = item.iconSprite);
         }
     }
