@@ -404,13 +404,13 @@ public class LoadFromWeb : MonoBehaviour
                             {
                                 ObscuredPrefs.SetInt(keyValue[0], int.Parse(keyValue[1]));
                             }
-                            else if (keyValue[0] != "playername" && int.TryParse(keyValue[1], out value))
-                            {
-                                PlayerPrefs.SetInt(keyValue[0], value);
-                            }
                             else if (keyValue[0] == "playername")
                             {
                                 SetUpName(keyValue[1]);
+                            }
+                            else if (int.TryParse(keyValue[1], out value))
+                            {
+                                PlayerPrefs.SetInt(keyValue[0], value);
                             }
                             else
                             {
